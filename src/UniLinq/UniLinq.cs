@@ -3,6 +3,7 @@ namespace UniLinq
 	using System;
 	using System.Collections;
 	using System.Collections.Generic;
+	using System.Linq;
 
 	/// <summary>
 	/// Wraps the given sequence without copying it, so each enumeration reads the source again.
