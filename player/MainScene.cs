@@ -188,7 +188,7 @@ static class MainScene
             "normalTypes", new[] { 0, 1, 3 }, "rareTypes", new[] { 2, 5 }, "sRareTypes", new[] { 4, 6, 7 },
             "poison", new[] { false, false, true, false, true, false, false, true },
             "feverGauge", feverGauge, "mySavingNum", savingNum, "showerRNum", showerTimer,
-            "myCoinNum", coinNum, "myPointNum", pointNum, "feverNumber", feverNum, "maxEatCount", 100,
+            "myCoinNum", coinNum, "myPointNum", pointNum, "feverNumber", feverNum, "maxEatCount", 30,
             "uiManager", uiManager, "commonUI", commonUI, "tutorial", tutorial, "tabs", tab, "home", home,
             "effecManager", effects, "objManager", objManager, "dManager", dm, "uiBg", uiBg, "spBg", spBg,
             "defSP", Asset<Sprite>("bg_home"), "judgeSP", Asset<Sprite>("bg_judge"), "feverSP", Asset<Sprite>("bg_fever"),
@@ -469,7 +469,7 @@ static class MainScene
         var ok = Btn("SavingYes", aConfirm.transform, anlock.ShowResult).gameObject;
         var ng = Btn("SavingBack", aConfirm.transform, anlock.ShowAnLock, false).gameObject;
         Btn("SavingNo", aConfirm.transform, anlock.ShowAnLock);
-        Btn("AnLockResultClose", aResult.transform, dm.HideDialog);
+        Btn("AnLockResultClose", aResult.transform, () => { anlock.ShowAnLock(); dm.HideDialog(); });
         Set(anlock, "anlock", aList, "confirm", aConfirm, "result", aResult, "ok", ok, "ng", ng, "anlockIcon", aIcons,
             "name", Label("AnLockNames", aList.transform), "value", Label("AnLockValues", aList.transform),
             "conf", Label("SavingConfirmLabel", aConfirm.transform), "resultLabel", Label("SavingResultLabel", aResult.transform),

@@ -82,6 +82,8 @@ public class Player
             try { EventDelegate.Execute(button.onClick); }
             catch (Exception e) { Host.Report(e); }
         }
+        // One frame for the click, one for what it opened to start.
+        Host.Frame();
         Host.Frame();
     }
 
@@ -139,10 +141,12 @@ public class Player
         var sprite = go.GetComponent<UISprite>();
         var renderer = go.GetComponent<SpriteRenderer>();
         var input = go.GetComponent<UIInput>();
+        var audio = go.GetComponent<AudioSource>();
         if (label != null) line += " text=\"" + label.text.Replace("\n", "\\n") + "\"";
         if (input != null) line += " value=\"" + input.value + "\"";
         if (sprite != null && sprite.spriteName != null) line += " sprite=" + sprite.spriteName;
         if (renderer != null && renderer.sprite != null) line += " sprite=" + renderer.sprite.name;
+        if (audio != null && audio.clip != null) line += " clip=" + audio.clip.name + (audio.isPlaying ? " (playing)" : "") + (audio.mute ? " (mute)" : "");
         Console.WriteLine(line);
         foreach (Transform child in go.transform)
             if (child.gameObject.activeSelf) Show(child.gameObject, indent + "  ");

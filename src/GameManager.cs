@@ -972,7 +972,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
 
     public float NaviGrowthPercent()
     {
-        return (float)eatCount / (float)maxEatCount;
+        return (float)eatCount / (float)maxEatCount * 100f;
     }
 
     #endregion

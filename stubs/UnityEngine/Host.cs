@@ -42,9 +42,10 @@ namespace UnityEngine
         /// <summary>Builds the named scene; set by the player program.</summary>
         public static Action<string> SceneBuilder;
 
-        /// <summary>Builds a scene: objects made inside build get Awake and OnEnable only when it ends.</summary>
+        /// <summary>Replaces the scene: objects made inside build get Awake and OnEnable only when it ends.</summary>
         public static void Load(Action build)
         {
+            Unload();
             loading = true;
             try { build(); } finally { loading = false; }
             foreach (var go in objects.Where(o => o.transform.parent is null).ToList())
@@ -96,7 +97,6 @@ namespace UnityEngine
             {
                 string name = levelToLoad;
                 levelToLoad = null;
-                Unload();
                 SceneBuilder(name);
             }
         }
@@ -130,17 +130,26 @@ namespace UnityEngine
             if (go.activeInHierarchy) Activate(go); else Deactivate(go);
         }
 
+        // Awake for every newly active behaviour of the subtree first, then OnEnable, parents before children.
         static void Activate(GameObject go)
         {
-            foreach (var mb in go.components.OfType<MonoBehaviour>().ToArray())
-            {
-                if (!go.activeInHierarchy) return;
-                if (mb.destroyed) continue;
-                if (!mb.awoken) { mb.awoken = true; CallNamed(mb, "Awake"); }
-                if (mb.enabled && !mb.enabledState && go.activeInHierarchy) { mb.enabledState = true; CallNamed(mb, "OnEnable"); }
-            }
-            foreach (var child in go.transform.children.ToArray())
-                if (child.gameObject.activeInHierarchy) Activate(child.gameObject);
+            var subtree = new List<MonoBehaviour>();
+            Collect(go, subtree);
+            foreach (var mb in subtree)
+                if (!mb.awoken && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.awoken = true; CallNamed(mb, "Awake"); }
+            foreach (var mb in subtree)
+                if (mb.awoken && mb.enabled && !mb.enabledState && !mb.destroyed && mb.gameObject.activeInHierarchy)
+                {
+                    mb.enabledState = true;
+                    CallNamed(mb, "OnEnable");
+                }
+        }
+
+        static void Collect(GameObject go, List<MonoBehaviour> into)
+        {
+            into.AddRange(go.components.OfType<MonoBehaviour>());
+            foreach (var child in go.transform.children)
+                if (child.gameObject.activeSelf) Collect(child.gameObject, into);
         }
 
         static void Deactivate(GameObject go)
