@@ -235,10 +235,13 @@ public class JobTests
     public void Job14_TheSprinklerShortensGrowingPlotsAndRecoversByTheHourOrAnAd()
     {
         var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(900)));
-        game.Do("click Sprinkler", "tap Soil1");
+        game.Do("click Sprinkler");
+        Assert.Contains(Host.Objects, o => o.name == "ShowerParticle(Clone)");
+        game.Do("tap Soil1");
         Assert.InRange(game.Timer("TimeLeft1"), 590, 600);
         Assert.False(game.Active("Mark2"));
         game.Do("wait 3601");
+        Assert.DoesNotContain(Host.Objects, o => o.name == "ShowerParticle(Clone)");
         Assert.True(game.Active("Mark2"));
         game.Do("click Sprinkler", "click Sprinkler", "click Sprinkler");
         Assert.False(game.Active("Mark0"));

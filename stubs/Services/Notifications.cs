@@ -10,7 +10,7 @@ public class SA_Singleton<T> where T : new()
 
 public class UM_NotificationController
 {
-    public readonly List<string> scheduled = new List<string>();
+    readonly List<string> scheduled = new List<string>();
 
     public void ScheduleLocalNotification(string title, string message, int seconds)
     {

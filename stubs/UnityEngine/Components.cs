@@ -42,17 +42,16 @@ namespace UnityEngine
         public AudioClip clip;
         public bool mute;
         public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot { get; private set; }
         public void Play() { isPlaying = true; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip shot) { lastOneShot = shot; }
+        public void PlayOneShot(AudioClip shot) { }
     }
 
+    // Nothing is animated here; Play starts the named clip at once.
     public class Animation : Behaviour
     {
-        public string lastPlayed { get; private set; }
-        public bool Play() { lastPlayed = "default"; return true; }
-        public bool Play(string animationName) { lastPlayed = animationName; return true; }
+        public bool Play() { return true; }
+        public bool Play(string animationName) { return true; }
     }
 
     public class BoxCollider : Component

@@ -36,7 +36,7 @@ namespace UnityEngine
         static string levelToLoad;
 
         public const float FrameTime = 1f / 30f;
-        public static int frameCount;
+        static int frameCount;
         /// <summary>Every object of the scene, inactive ones too.</summary>
         public static IEnumerable<GameObject> Objects { get { return objects.Where(Object.Alive); } }
         /// <summary>Builds the named scene; set by the player program.</summary>
@@ -279,6 +279,7 @@ namespace UnityEngine
             GameObject copy = CopyTree(source, map);
             foreach (var c in map.Values.OfType<Component>().ToList()) Remap(c, map);
             loading = wasLoading;
+            copy.name = source.name + "(Clone)";
             if (position.HasValue) copy.transform.position = position.Value;
             if (copy.activeInHierarchy && !loading) Activate(copy);
             return map[original];

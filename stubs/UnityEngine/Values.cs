@@ -80,8 +80,10 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+        // One line each: line breaks inside a message are printed as \n.
+        public static void Log(object message) { Console.WriteLine(OneLine(message)); }
+        public static void LogWarning(object message) { Console.WriteLine("Warning: " + OneLine(message)); }
+        static string OneLine(object message) { return Convert.ToString(message).Replace("\n", "\\n"); }
     }
 
     public sealed class WaitForSeconds
