@@ -346,7 +346,7 @@ static class MainScene
             blown[i] = Add<BlowOffCharacter>(b, "power", 1500f, "mySp", Add<UISprite>(b), "myRigid", body);
         }
         foreach (var (n, x) in new[] { ("FinishL", -500f), ("FinishR", 500f) })
-            Collider2D<BoxCollider2D>(Obj(n, feverObj.transform, x, 0), "Finish", 100, true).GetComponent<BoxCollider2D>().size = new Vector2(100, 2000);
+            Collider2D<BoxCollider2D>(Obj(n, feverObj.transform, x, 0), "Finish", 100, true).size = new Vector2(100, 2000);
         var naviBalloon = Obj("FeverNaviBalloon", feverObj.transform, -200, -350);
         var combo = Obj("Combo", feverObj.transform, active: false);
         var comboNum = Digits<NumberRight>("ComboCount", combo.transform, 3);

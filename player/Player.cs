@@ -36,7 +36,7 @@ public class Player
             case "click": Click(arg); break;
             case "tap": Tap(arg); break;
             case "swipe": Swipe(arg, parts.Length > 2 ? parts[2] : null); break;
-            case "input": Type(arg, parts.Length > 2 ? parts[2] : ""); break;
+            case "input": TypeInto(arg, parts.Length > 2 ? parts[2] : ""); break;
             case "wait":
                 if (float.TryParse(arg, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) Host.Run(seconds);
                 else Console.WriteLine("usage: wait SECONDS");
@@ -118,7 +118,7 @@ public class Player
         Host.Frame();
     }
 
-    static void Type(string name, string text)
+    static void TypeInto(string name, string text)
     {
         var go = Find(name);
         var input = go == null ? null : go.GetComponent<UIInput>();

@@ -277,7 +277,7 @@ namespace UnityEngine
             bool wasLoading = loading;
             loading = true;
             GameObject copy = CopyTree(source, map);
-            foreach (var c in map.Values.OfType<Component>().ToList()) Remap(c, map);
+            foreach (var c in map.Values.OfType<Component>().Where(c => !(c is Transform)).ToList()) Remap(c, map);
             loading = wasLoading;
             copy.name = source.name + "(Clone)";
             if (position.HasValue) copy.transform.position = position.Value;
@@ -287,7 +287,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var t = (Transform)source.transform.ShallowCopy();
+            var t = source.transform.CopyAlone();
             var copy = new GameObject(source, t);
             map[source] = copy;
             foreach (var c in source.components)
@@ -299,15 +299,12 @@ namespace UnityEngine
                 map[c] = cc;
                 if (cc != t) Register(cc);
             }
-            typeof(Transform).GetField("parentTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(t, null);
-            t.children.Clear();
             t.localPosition = source.transform.position;
             foreach (var child in source.transform.children)
             {
                 var cc = CopyTree(child.gameObject, map);
-                typeof(Transform).GetField("parentTransform", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(cc.transform, t);
+                cc.transform.AttachCopy(t);
                 cc.transform.localPosition = child.localPosition;
-                t.children.Add(cc.transform);
             }
             return copy;
         }
@@ -319,7 +316,6 @@ namespace UnityEngine
             {
                 foreach (var f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.Name == "parentTransform" || f.Name == "children") continue;
                     object v = f.GetValue(c);
                     if (v is Object o && map.TryGetValue(o, out var mapped)) f.SetValue(c, mapped);
                     else if (v is Array arr && typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))

@@ -186,7 +186,7 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         Transform parentTransform;
-        internal readonly List<Transform> children = new List<Transform>();
+        internal List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         public Vector3 eulerAngles;
@@ -217,6 +217,22 @@ namespace UnityEngine
         {
             get { return Quaternion.Euler(eulerAngles); }
             set { eulerAngles = value.eulerAngles; }
+        }
+
+        // Host.Clone: a copy with no parent and no children yet.
+        internal Transform CopyAlone()
+        {
+            var copy = (Transform)MemberwiseClone();
+            copy.parentTransform = null;
+            copy.children = new List<Transform>();
+            return copy;
+        }
+
+        // Host.Clone: links a copied child without moving it or changing its activation.
+        internal void AttachCopy(Transform copyParent)
+        {
+            parentTransform = copyParent;
+            copyParent.children.Add(this);
         }
 
         public int childCount { get { return children.Count; } }
