@@ -322,7 +322,7 @@ static class MainScene
             "eLabel", Label("EnemyWords", enemyBalloon.transform), "naviBalloon", naviBalloon.transform,
             "enemyBalloon", enemyBalloon.transform, "posiFix", new Vector3(0, -120, 0),
             "charaWords", Enumerable.Range(0, CharaCount).Select(i => "ワタシは食用？それとも毒？").ToArray(),
-            "naviTexts1", new[] { "うーん…わからないのね", "どっちなのね…？" },
+            "naviTexts1", new[] { "うーん…わからないのね", "どっちかわからないのね…" },
             "naviTexts2", new[] { "食用っぽい気がするのね", "毒っぽい気がするのね" },
             "naviTexts3", new[] { "よく見て決めるのね！" },
             "enemyTexts", new[] { "毒にきまってるだろ！", "食べちゃえよ！" },

@@ -138,6 +138,17 @@ public class RuleTests
         Assert.Empty(Manager.getAnlockCharaList());
     }
 
+    [Theory]
+    [InlineData(0, "わからないのね")]
+    [InlineData(15, "っぽい気がするのね")]
+    [InlineData(30, "よく見て決めるのね！")]
+    public void NavisJudgeHintsGrowWithItsLastMeal(int eaten, string hint)
+    {
+        var game = new Game(Save("PrefsMushroomState0", 2, "PrefsNaviEatCount", eaten));
+        game.Do("tap Mushroom1", "wait 4.5");
+        Assert.Contains(hint, game.Text("NaviWords"));
+    }
+
     [Fact]
     public void TimeAwayRecoversSprinklersByTheHourAndKeepsTheRest()
     {
