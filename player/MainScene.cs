@@ -228,10 +228,10 @@ static class MainScene
         var mushCol = Collider2D<CircleCollider2D>(mushObj, "Mushroom", 100);
         mushCol.enabled = false;
         var placard = Obj("Placard" + (id + 1), mushObj.transform, active: false);
-        Add<MushRoom>(mushObj, "mySoil", soil, "myTrans", mushObj.transform, "myCol", mushCol, "placard", placard);
+        var mushroom = Add<MushRoom>(mushObj, "mySoil", soil, "myTrans", mushObj.transform, "myCol", mushCol, "placard", placard);
         var holder = Obj("StatusHolder" + (id + 1), soilObj.transform).transform;
         var status = Obj("Status" + (id + 1), holder, active: false);
-        Set(soil, "soilID", id, "pageNumber", page, "mushroom", mushObj.GetComponent<MushRoom>(),
+        Set(soil, "soilID", id, "pageNumber", page, "mushroom", mushroom,
             "item1", Sprite("Fertilizer" + (id + 1), status.transform, "icon_set1_0"),
             "item2", Sprite("Spore" + (id + 1), status.transform, "icon_set2_0"),
             "status", status, "tNum", Timer("TimeLeft" + (id + 1), status.transform));
