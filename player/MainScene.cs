@@ -227,7 +227,7 @@ static class MainScene
         mushObj.transform.localPosition = new Vector3(0, 0, -1);
         var mushCol = Collider2D<CircleCollider2D>(mushObj, "Mushroom", 100);
         mushCol.enabled = false;
-        var placard = Obj("Placard" + (id + 1), mushObj.transform, active: false);
+        var placard = Obj("Placard" + (id + 1), mushObj.transform);
         var mushroom = Add<MushRoom>(mushObj, "mySoil", soil, "myTrans", mushObj.transform, "myCol", mushCol, "placard", placard);
         var holder = Obj("StatusHolder" + (id + 1), soilObj.transform).transform;
         var status = Obj("Status" + (id + 1), holder, active: false);
@@ -335,6 +335,7 @@ static class MainScene
     {
         var feverObj = Obj("Fever", ui, active: false);
         var box = feverObj.AddComponent<BoxCollider>();
+        box.enabled = false;
         var queue = Obj("FeverQueue", feverObj.transform, 0, 300).transform;
         var next = Enumerable.Range(0, 3).Select(i => Sprite("FeverNext" + i, queue, "clear")).ToArray();
         var blown = new BlowOffCharacter[3];
@@ -433,7 +434,7 @@ static class MainScene
                 string type = (i - 1).ToString();
                 int k = kind;
                 var btn = Btn("Item" + kind + "_" + i, setItemPanel, () => { if (k == 1) setItem.SelectItem1(type); else setItem.SelectItem2(type); });
-                if (i == 4) btn.GetComponent<BoxCollider>().enabled = false;
+                if (i >= 4) btn.GetComponent<BoxCollider>().enabled = false;
             }
         Btn("SetItemOk", setItemPanel, setItem.OnDecide);
         Btn("SetItemClose", setItemPanel, dm.HideDialog);

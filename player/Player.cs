@@ -72,11 +72,9 @@ public class Player
         var go = Find(name);
         if (go == null) return;
         var button = go.GetComponent<UIButton>();
-        var box = go.GetComponent<BoxCollider>();
         if (button == null) Console.WriteLine(name + " is not a button");
         else if (!go.activeInHierarchy) Console.WriteLine(name + " is not active");
-        else if (!button.enabled) Console.WriteLine(name + " is disabled");
-        else if (box != null && !box.enabled) Console.WriteLine(name + " does not take touches now");
+        else if (!button.isEnabled) Console.WriteLine(name + " does not take touches now");
         else
         {
             try { EventDelegate.Execute(button.onClick); }
@@ -146,6 +144,8 @@ public class Player
         if (input != null) line += " value=\"" + input.value + "\"";
         if (sprite != null && sprite.spriteName != null) line += " sprite=" + sprite.spriteName;
         if (renderer != null && renderer.sprite != null) line += " sprite=" + renderer.sprite.name;
+        foreach (var color in new[] { go.GetComponent<UIWidget>()?.color, renderer?.color })
+            if (color.HasValue && !color.Equals(Color.white)) line += " color=" + color;
         if (audio != null && audio.clip != null) line += " clip=" + audio.clip.name + (audio.isPlaying ? " (playing)" : "") + (audio.mute ? " (mute)" : "");
         Console.WriteLine(line);
         foreach (Transform child in go.transform)

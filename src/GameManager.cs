@@ -855,6 +855,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
                 addItem(2, 1);
                 addItem(3, 1);
                 addItem(4, 1);
+                home.ChangeBadgeNumber();
                 break;
             case 11:
                 anlockLeft = true;
@@ -1716,6 +1717,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
 
         feverCount = feverCountFix;
         setFeverNumber();
+        PlayerPrefs.SetInt("PrefsFeverCount", feverCount);
 
         // BGM再生
         ChangeBGM(PlayAudio.game, true);

@@ -23,6 +23,9 @@ public class Sell : MonoBehaviour
     private int tCoin;
     [SerializeField]
     private int tKp;
+    //BoxMaxボーナス
+    [SerializeField]
+    private int bonus;
     [SerializeField]
     private NumberRight coin;
     [SerializeField]
@@ -198,11 +201,11 @@ public class Sell : MonoBehaviour
             GameManager.Instance.dManager.ShowEatPoisonFailedDialog();
         }
         string msg = null;
+        bonus = 0;
         if (sellList.Count == GameManager.Instance.ngMax)
         {
-            int bonus = tKp * GameManager.Instance.ngMax / 100;
-            tKp += bonus;
-            msg = String.Format("選択した毒キノコをナビに食べさせますか？\n{0}KP獲得できます\n※BoxMaxボーナス +{1}KP\n※一定時間ナビが毒状態になります。", tKp, bonus);
+            bonus = tKp * GameManager.Instance.ngMax / 100;
+            msg = String.Format("選択した毒キノコをナビに食べさせますか？\n{0}KP獲得できます\n※BoxMaxボーナス +{1}KP\n※一定時間ナビが毒状態になります。", tKp + bonus, bonus);
         }
         else
         {
@@ -213,7 +216,7 @@ public class Sell : MonoBehaviour
     public void OnEat()
     {
         if (animeFlag) return;
-        GameManager.Instance.addPoint(tKp);
+        GameManager.Instance.addPoint(tKp + bonus);
         var size = sellList.Count;
         foreach (var i in sellList)
         {
@@ -238,11 +241,11 @@ public class Sell : MonoBehaviour
         if (sellList.Count == 0)
             return;
         string msg = null;
+        bonus = 0;
         if (sellList.Count == GameManager.Instance.okMax)
         {
-            int bonus = tCoin * GameManager.Instance.okMax / 100;
-            tCoin += bonus;
-            msg = String.Format("選択したキノコを売却しますか？\n売価 {0}コイン\n※BoxMaxボーナス +{1}コイン", tCoin, bonus);
+            bonus = tCoin * GameManager.Instance.okMax / 100;
+            msg = String.Format("選択したキノコを売却しますか？\n売価 {0}コイン\n※BoxMaxボーナス +{1}コイン", tCoin + bonus, bonus);
         }
         else
         {
@@ -253,7 +256,7 @@ public class Sell : MonoBehaviour
     public void OnBuy()
     {
         if (animeFlag) return;
-        GameManager.Instance.addCoin(tCoin);
+        GameManager.Instance.addCoin(tCoin + bonus);
         foreach (var i in sellList)
         {
             boxList[i] = -1;

@@ -352,6 +352,7 @@ public class Soil : MonoBehaviour
     void ResetMushroom()
     {
         state = 0;
+        remainTime = 0;
         //soilの表示だけ消す
         status.SetActive(false);
 

@@ -4,15 +4,19 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using Xunit;
 
-/// <summary>A game played through the player's commands, with a save folder of its own.</summary>
-sealed class Game
+/// <summary>A game played through the player's commands, with a save folder of its own, deleted when it is disposed.</summary>
+sealed class Game : IDisposable
 {
     public readonly string Dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     Player player;
 
     /// <summary>The keys of a game past all tutorials.</summary>
     public static readonly object[] Past = { "PrefsTutorial", 1, "PrefsPoisonTutorial", 1, "PrefsFeverTutorial", 1 };
+
+    /// <summary>A save past all tutorials, with more key, value pairs.</summary>
+    public static object[] Save(params object[] more) { return Past.Concat(more).ToArray(); }
 
     /// <summary>Starts a game from a save of key, value pairs (int or string values); none: a first run.</summary>
     public Game(params object[] prefs)
@@ -38,14 +42,19 @@ sealed class Game
         return Output = Capture(() => { foreach (var c in commands) player.Do(c); });
     }
 
+    /// <summary>Runs the action and returns what it printed; an exception that the game reported fails the test.</summary>
     static string Capture(Action action)
     {
         var old = Console.Out;
         var writer = new StringWriter();
         Console.SetOut(writer);
         try { action(); } finally { Console.SetOut(old); }
+        string thrown = writer.ToString().Split('\n').FirstOrDefault(l => l.StartsWith("Exception: "));
+        if (thrown != null) Assert.Fail("The game threw: " + thrown);
         return writer.ToString();
     }
+
+    public void Dispose() { Directory.Delete(Dir, true); }
 
     public static string In(int seconds) { return DateTime.Now.AddSeconds(seconds).ToString(CultureInfo.InvariantCulture); }
 

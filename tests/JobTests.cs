@@ -7,8 +7,6 @@ using static Game;
 /// <summary>One short test for each job of the game, played through the player's commands.</summary>
 public class JobTests
 {
-    static object[] Save(params object[] more) { return Past.Concat(more).ToArray(); }
-
     static bool Grown(Game game, int plot) { return game.Obj("Mushroom" + plot).GetComponent<CircleCollider2D>().enabled; }
 
     static readonly string[] TutorialToJudge = Repeat(15, "click TutorialNext")
@@ -19,10 +17,10 @@ public class JobTests
     [Fact]
     public void Job01_FirstRunStartsTheTutorialAndALaterRunRestoresTheSave()
     {
-        var first = new Game();
+        using var first = new Game();
         Assert.StartsWith("初めまして！", first.Text("TutorialLabel"));
 
-        var game = new Game(Save("PrefsCoin", 1234, "PrefsPoint", 56, "PrefsSaving", 700, "PrefsConsumeItem0", 2,
+        using var game = new Game(Save("PrefsCoin", 1234, "PrefsPoint", 56, "PrefsSaving", 700, "PrefsConsumeItem0", 2,
             "PrefsOkBoxList", "0|1", "PrefsSprinklerCount", 2, "PrefsFeverCount", 7));
         game.Do("tap Soil1", "click SetItemOk");
         game.Restart();
@@ -42,7 +40,7 @@ public class JobTests
     [Fact]
     public void Job02_TheTutorialRunsToItsReward()
     {
-        var game = new Game();
+        using var game = new Game();
         game.Do(TutorialToJudge);
         game.Do("swipe Judge -100", "wait 4", "click DetailClose");
         game.Do(Repeat(6, "click TutorialNext"));
@@ -62,8 +60,9 @@ public class JobTests
     [Fact]
     public void Job03_PlantingPaysForTheChosenItemsOrSaysCoinsAreShort()
     {
-        var game = new Game(Save("PrefsCoin", 150));
-        game.Do("tap Soil1", "click Item1_2", "click Item2_2");
+        using var game = new Game(Save("PrefsCoin", 150));
+        game.Do("tap Soil1", "click Item1_2", "click Item2_2", "click Item2_5");
+        Assert.Contains("Item2_5 does not take touches now", game.Output);
         Assert.Equal("200コイン", game.Text("SetCost"));
         game.Do("click SetItemOk");
         Assert.Equal("コインが足りません！", game.Text("TextLabel"));
@@ -78,7 +77,7 @@ public class JobTests
     [Fact]
     public void Job04_TappingAGrowingPlotShowsTheTimeLeftForFiveSeconds()
     {
-        var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(300)));
+        using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(300)));
         game.Do("tap Soil1");
         Assert.True(game.Active("Status1"));
         Assert.InRange(game.Timer("TimeLeft1"), 290, 300);
@@ -89,7 +88,8 @@ public class JobTests
     [Fact]
     public void Job05_TheCountdownCompletesTheMushroomAndARestartContinuesIt()
     {
-        var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(20)));
+        using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(20)));
+        Assert.True(game.Active("Placard1"));
         game.Do("tap Soil1");
         Assert.InRange(game.Timer("TimeLeft1"), 15, 20);
         Assert.False(Grown(game, 1));
@@ -103,7 +103,7 @@ public class JobTests
     [Fact]
     public void Job06_AGrowingMushroomIsDeletedOnlyOnYes()
     {
-        var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(300)));
+        using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(300)));
         game.Do("click DeleteButton1");
         Assert.StartsWith("栽培中のキノコを破棄して", game.Text("YesNoLabel"));
         game.Do("click No");
@@ -116,7 +116,7 @@ public class JobTests
     [Fact]
     public void Job07_ANewKindGoesToJudgingAndAKnownKindFliesIntoItsBox()
     {
-        var game = new Game(Save("PrefsAnLock", 3, "PrefsMushroomState0", 2, "PrefsMushroomRare0", 1,
+        using var game = new Game(Save("PrefsAnLock", 3, "PrefsMushroomState0", 2, "PrefsMushroomRare0", 1,
             "PrefsMushroomState1", 2, "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1, "PrefsReleaseCharaCount3", 1));
         game.Do("tap Mushroom2", "wait 2");
         Assert.Equal(1, game.Number("OkCount"));
@@ -129,23 +129,24 @@ public class JobTests
     [Fact]
     public void Job08_SwipingRightRegistersTheKindAndWrongCostsATenthOfTheCoins()
     {
-        var right = new Game(Save("PrefsMushroomState0", 2));
+        using var right = new Game(Save("PrefsMushroomState0", 2));
         right.Do("tap Mushroom1", "wait 3", "swipe Judge -100", "wait 4");
         Assert.True(right.Active("Detail"));
         Assert.Equal("tab_select", right.Sprite("Tabs/2"));
         Assert.NotEqual("???", right.Text("DetailName"));
 
-        var wrong = new Game(Save("PrefsMushroomState0", 2, "PrefsCoin", 1000));
+        using var wrong = new Game(Save("PrefsMushroomState0", 2, "PrefsCoin", 1000));
         wrong.Do("tap Mushroom1", "wait 3", "swipe Judge 100", "wait 4");
         Assert.Contains("100コインを失いました", wrong.Text("TextLabel"));
         Assert.Equal(900, wrong.Number("Coin"));
+        Assert.Empty(GameManager.Instance.getAnlockCharaList());
         Assert.True(wrong.Active("Home"));
     }
 
     [Fact]
     public void Job09_SellingTheOkBoxGivesCoinsWithABonusWhenItWasFull()
     {
-        var game = new Game(Save("PrefsCoin", 0, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(0, 15))));
+        using var game = new Game(Save("PrefsCoin", 0, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(0, 15))));
         game.Do("click BoxButton1", "click SellChara3", "click SellChara3", "click AllSelect");
         Assert.Equal(1500, game.Number("SellCoinTotal", true));
         game.Do("click SellOk");
@@ -154,7 +155,7 @@ public class JobTests
         Assert.Equal(1725, game.Number("Coin"));
         Assert.Equal(0, game.Number("OkCount"));
 
-        var pages = new Game(Save("PrefsAnLock", 7, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(1, 20))));
+        using var pages = new Game(Save("PrefsAnLock", 7, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(1, 20))));
         pages.Do("click BoxButton1");
         Assert.True(pages.Active("SellPageR"));
         pages.Do("click SellPageR", "wait 1");
@@ -165,7 +166,7 @@ public class JobTests
     [Fact]
     public void Job10_FeedingTheNgBoxGivesKpAndPoisonsNaviUntilTheDetoxEnds()
     {
-        var game = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", "2|4"));
+        using var game = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", "2|4"));
         game.Do("click BoxButton2", "click AllSelect", "click SellEat");
         Assert.Contains("130KP獲得できます", game.Text("YesNoLabel"));
         game.Do("click Yes", "wait 3");
@@ -181,7 +182,7 @@ public class JobTests
     [Fact]
     public void Job11_ThePoisonTutorialRunsTheFirstTimeTheNgBoxHasMushrooms()
     {
-        var game = new Game("PrefsTutorial", 1, "PrefsFeverTutorial", 1, "PrefsNgBoxList", "2");
+        using var game = new Game("PrefsTutorial", 1, "PrefsFeverTutorial", 1, "PrefsNgBoxList", "2");
         game.Do("click Tabs/1", "click Tabs/1");
         Assert.True(game.Active("PoisonArrow"));
         game.Do("click BoxButton2");
@@ -197,7 +198,7 @@ public class JobTests
     [Fact]
     public void Job12_TheShopSellsAnItemForKpOrSaysKpIsShort()
     {
-        var game = new Game(Save("PrefsPoint", 250));
+        using var game = new Game(Save("PrefsPoint", 250));
         game.Do("click Tabs/1", "click ShopItems/2");
         Assert.StartsWith("キノコ1つをランダムでランクUP", game.Text("ShopBalloonLabel"));
         game.Do("click ShopItems/2", "click Yes");
@@ -212,7 +213,7 @@ public class JobTests
     [Fact]
     public void Job13_ItemsSpeedUpRankUpAndDetoxOrSayTheyAreMissing()
     {
-        var game = new Game(Save("PrefsAnLock", 3, "PrefsConsumeItem0", 1, "PrefsConsumeItem1", 1, "PrefsConsumeItem2", 1,
+        using var game = new Game(Save("PrefsAnLock", 3, "PrefsConsumeItem0", 1, "PrefsConsumeItem1", 1, "PrefsConsumeItem2", 1,
             "PrefsConsumeItem3", 1, "PrefsConsumeItem4", 1, "PrefsMushroomState0", 1, "PrefsGrowthTime0", In(500),
             "PrefsMushroomState1", 1, "PrefsGrowthTime1", In(500), "PrefsNaviDetoxTime", 600, "PrefsTimeStamp", In(0)));
         game.Do("click Item2", "click Yes");
@@ -234,7 +235,7 @@ public class JobTests
     [Fact]
     public void Job14_TheSprinklerShortensGrowingPlotsAndRecoversByTheHourOrAnAd()
     {
-        var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(900)));
+        using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(900)));
         game.Do("click Sprinkler");
         Assert.Contains(Host.Objects, o => o.name == "ShowerParticle(Clone)");
         game.Do("tap Soil1");
@@ -254,7 +255,7 @@ public class JobTests
     [Fact]
     public void Job15_SavingsUnlockPlotsItemsAndTablesAndTellWhatComesNext()
     {
-        var game = new Game(Save("PrefsCoin", 100000));
+        using var game = new Game(Save("PrefsCoin", 100000));
         game.Do("tap Navi", "click NaviSaving", "input SavingInput 200000", "click SavingSubmit");
         Assert.Equal("コインが足りません！\nもう一度確認して入力してください。", game.Text("SavingConfirmLabel"));
         game.Do("click SavingBack", "input SavingInput 2500", "click SavingSubmit", "click SavingYes");
@@ -277,7 +278,7 @@ public class JobTests
     [Fact]
     public void Job16_ThePageMovesLeftAndRightOnceUnlocked()
     {
-        var game = new Game(Save("PrefsAnLock", 12));
+        using var game = new Game(Save("PrefsAnLock", 12));
         game.Do("click ArrowL");
         Assert.False(game.Active("ArrowL"));
         game.Do("tap Soil1");
@@ -293,7 +294,7 @@ public class JobTests
     [Fact]
     public void Job17_SpeedPlantReplantsEveryEmptyPlotWithItsLastItems()
     {
-        var game = new Game(Save("PrefsAnLock", 6, "PrefsCoin", 1000, "PrefsGrowthItem1Type_ID0", 1, "PrefsGrowthItem2Type_ID2", 2));
+        using var game = new Game(Save("PrefsAnLock", 6, "PrefsCoin", 1000, "PrefsGrowthItem1Type_ID0", 1, "PrefsGrowthItem2Type_ID2", 2));
         game.Do("tap Navi", "click NaviSpeedPlant", "wait 1");
         Assert.True(game.Active("Mushroom1") && game.Active("Mushroom2") && game.Active("Mushroom3"));
         Assert.Equal(600, game.Number("Coin"));
@@ -304,31 +305,36 @@ public class JobTests
     [Fact]
     public void Job18_TheFeverOpensAtZeroAndPaysForItsSwipes()
     {
-        var game = new Game(Save("PrefsCoin", 0, "PrefsPoint", 0, "PrefsFeverCount", 1, "PrefsMushroomState0", 2,
+        using var game = new Game(Save("PrefsCoin", 0, "PrefsPoint", 0, "PrefsFeverCount", 1, "PrefsMushroomState0", 2,
             "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1, "PrefsReleaseCharaCount3", 1));
         game.Do("tap Mushroom1", "wait 2");
         Assert.True(game.Active("Fever"));
         game.Do("swipe Fever -100", "swipe Fever -100", "wait 1");
         Assert.Equal(2, game.Number("ComboCount", true));
         Assert.Equal(29, game.Number("FeverTimer"));
-        game.Do("wait 33");
+        game.Do("swipe Fever -100", "swipe Fever 100");
+        Assert.False(game.Active("Combo"));
+        game.Do("swipe Fever -100", "swipe Fever -100", "wait 33");
         Assert.True(game.Active("FeverNext"));
         game.Do("click FeverNext");
-        Assert.Equal("2\n2\n0\n2\n\n+ 2%\n- 0%", game.Text("ResultLabel"));
-        Assert.Equal("+102コイン\n+10KP", game.Text("TotalLabel"));
+        Assert.Equal("6\n5\n1\n3\n\n+ 3%\n- 1%", game.Text("ResultLabel"));
+        Assert.Equal("+255コイン\n+25KP", game.Text("TotalLabel"));
         game.Do("click ResultClose");
         Assert.True(game.Active("Home"));
-        Assert.Equal(102, game.Number("Coin"));
+        Assert.Equal(255, game.Number("Coin"));
+        Assert.Equal(25, game.Number("KP"));
         Assert.Equal(10, game.Number("FeverCount"));
     }
 
     [Fact]
     public void Job19_TheFirstFeverStartsWithItsTutorial()
     {
-        var game = new Game("PrefsTutorial", 1, "PrefsPoisonTutorial", 1, "PrefsFeverCount", 1, "PrefsMushroomState0", 2,
+        using var game = new Game("PrefsTutorial", 1, "PrefsPoisonTutorial", 1, "PrefsFeverCount", 1, "PrefsMushroomState0", 2,
             "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1, "PrefsReleaseCharaCount3", 1);
         game.Do("tap Mushroom1", "wait 2");
         Assert.Equal("初めてのフィーバータイムなのね！", game.Text("TutorialLabel"));
+        game.Do("swipe Fever 100");
+        Assert.Contains("Fever does not take touches now", game.Output);
         game.Do(Repeat(8, "click TutorialNext"));
         Assert.False(game.Active("Tutorial"));
         Assert.Equal("スワイプでスタートなのね！", game.Text("FeverNaviWords"));
@@ -338,10 +344,10 @@ public class JobTests
     [Fact]
     public void Job20_TheBookShowsCharactersHarvestsLeftAndTheirTalk()
     {
-        var game = new Game(Save("PrefsReleaseCharaCount0", 120, "PrefsReleaseCharaCount1", 3));
-        game.Do("click Tabs/2");
-        Assert.Equal(Color.white, game.Obj("Face0").GetComponent<SpriteRenderer>().color);
-        Assert.Equal(Color.black, game.Obj("Face2").GetComponent<SpriteRenderer>().color);
+        using var game = new Game(Save("PrefsReleaseCharaCount0", 120, "PrefsReleaseCharaCount1", 3));
+        game.Do("click Tabs/2", "show Face0", "show Face2");
+        Assert.Contains("Face0 sprite=chara00_face\n", game.Output);
+        Assert.Contains("Face2 sprite=chara02_face color=RGBA(0, 0, 0, 1)", game.Output);
         game.Do("click BookChara1");
         Assert.Equal(97, game.Number("HarvestsLeft"));
         Assert.False(game.Obj("TalkButton").GetComponent<BoxCollider>().enabled);
@@ -360,7 +366,7 @@ public class JobTests
     [Fact]
     public void Job21_ABookPageIsSharedWithItsImage()
     {
-        var game = new Game(Save("PrefsReleaseCharaCount0", 120, "PrefsReleaseCharaCount1", 3));
+        using var game = new Game(Save("PrefsReleaseCharaCount0", 120, "PrefsReleaseCharaCount1", 3));
         game.Do("click Tabs/2", "click BookChara0", "click Twitter", "wait 0.5");
         Assert.Contains("[SocialConnector] Twitter", game.Output);
         Assert.Contains("image=" + Path.Combine(game.Dir, "00.png"), game.Output);
@@ -373,7 +379,7 @@ public class JobTests
     [Fact]
     public void Job22_TabsSwitchScreensAndMusic()
     {
-        var game = new Game(Save());
+        using var game = new Game(Save());
         game.Do("click Tabs/1");
         Assert.True(game.Active("Shop") && !game.Active("Home"));
         game.Do("click Tabs/2");
@@ -389,7 +395,7 @@ public class JobTests
     [Fact]
     public void Job23_SoundOffIsKeptAcrossRuns()
     {
-        var game = new Game(Save());
+        using var game = new Game(Save());
         game.Do("click Tabs/3", "click Sound");
         Assert.Equal("sound_off_2", game.Sprite("SoundOff"));
         Assert.True(game.Obj("Audio").GetComponent<AudioSource>().mute);
@@ -403,7 +409,7 @@ public class JobTests
     [Fact]
     public void Job24_ThePasswordGivesThreeRankUpItemsOnce()
     {
-        var game = new Game(Save());
+        using var game = new Game(Save());
         game.Do("click Tabs/3", "click Password", "input AikotobaInput nope", "click AikotobaSubmit");
         Assert.StartsWith("ご入力頂いたあいことばは\nご利用できません。", game.Text("AikotobaResultLabel"));
         game.Do("click AikotobaResultClose", "click Password", "input AikotobaInput kinoco", "click AikotobaSubmit");
@@ -417,7 +423,7 @@ public class JobTests
     [Fact]
     public void Job25_HelpPagesTermsAndLegalNoticeOpenAndClose()
     {
-        var game = new Game(Save());
+        using var game = new Game(Save());
         game.Do("click Tabs/3", "click Help");
         Assert.Equal("遊び方", game.Text("HelpTitle"));
         game.Do("click HelpPage3");
@@ -433,7 +439,7 @@ public class JobTests
     [Fact]
     public void Job26_TheEnemyComesAfterItsTimeAndTappingItGivesKp()
     {
-        var game = new Game(Save("PrefsPoint", 0));
+        using var game = new Game(Save("PrefsPoint", 0));
         game.Do("wait 59");
         Assert.False(game.Active("Enemy"));
         game.Do("wait 2", "tap Enemy");
@@ -446,7 +452,7 @@ public class JobTests
     [Fact]
     public void Job27_LeavingSchedulesNotificationsAndReturningCatchesUp()
     {
-        var game = new Game(Save("PrefsSprinklerCount", 1, "PrefsMushroomState0", 1, "PrefsGrowthTime0", In(5000)));
+        using var game = new Game(Save("PrefsSprinklerCount", 1, "PrefsMushroomState0", 1, "PrefsGrowthTime0", In(5000)));
         game.Do("pause");
         Assert.Contains("[Notification] scheduled \"キノコが収穫できます！\"", game.Output);
         Assert.Contains("[Notification] scheduled \"シャワーが全回復しました！\" in 7200s", game.Output);
@@ -454,12 +460,17 @@ public class JobTests
         game.Do("resume");
         Assert.True(game.Active("Mark2"));
         Assert.Contains("[Notification] cancelled", game.Output);
+        game.Do("click Sprinkler");
+        game.Restart();
+        game.Do("wait 1");
+        Assert.False(game.Active("Mark2"));
+        Assert.InRange(game.Timer("SprinklerTimer"), 3590, 3600);
     }
 
     [Fact]
     public void Job28_ResettingDeletesTheSaveAndRestartsTheScene()
     {
-        var game = new Game(Save("PrefsCoin", 5000));
+        using var game = new Game(Save("PrefsCoin", 5000));
         game.Do("click Tabs/3", "click DataReset");
         Assert.StartsWith("初めまして！", game.Text("TutorialLabel"));
         Assert.Equal(0, game.Number("Coin"));
@@ -469,10 +480,10 @@ public class JobTests
     [Fact]
     public void Job29_AdsAndAnalyticsReachTheirStandIns()
     {
-        var first = new Game();
+        using var first = new Game();
         Assert.Contains("[GoogleAnalytics] EVENT Tutorial/Start", first.Output);
         Assert.Contains("[iMobile] show RECTANGLE", first.Output);
-        var game = new Game(Save());
+        using var game = new Game(Save());
         game.Do("click Tabs/1", "click Tabs/1");
         Assert.DoesNotContain("show interstitial", game.Output);
         game.Do("click Tabs/1", "click Tabs/1");

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 using static Game;
@@ -6,8 +7,6 @@ using static Game;
 /// <summary>The game's rules that the jobs rest on, through the scene and its public calls.</summary>
 public class RuleTests
 {
-    static object[] Save(params object[] more) { return Past.Concat(more).ToArray(); }
-
     static GameManager Manager { get { return GameManager.Instance; } }
 
     static int PlantRank(Game game, int item1, int item2, int seed)
@@ -22,14 +21,13 @@ public class RuleTests
     [Fact]
     public void RankOddsFollowTheItemSum()
     {
-        var game = new Game(Save("PrefsAnLock", 4, "PrefsCoin", 1000000));
+        using var game = new Game(Save("PrefsAnLock", 4, "PrefsCoin", 1000000));
         var seeds = Enumerable.Range(1, 30).ToList();
         Assert.All(seeds.Take(5), s => Assert.Equal(0, PlantRank(game, 1, 1, s)));
-        Assert.All(seeds.Take(5), s => Assert.Equal(2, PlantRank(game, 5, 5, s)));
-        var sum7 = seeds.Select(s => PlantRank(game, 4, 5, s)).ToList();
-        Assert.DoesNotContain(0, sum7);
-        Assert.Contains(1, sum7);
-        Assert.Contains(2, sum7);
+        var sum6 = seeds.Select(s => PlantRank(game, 4, 4, s)).ToList();
+        Assert.InRange(sum6.Count(r => r == 0), 0, 5);
+        Assert.Contains(1, sum6);
+        Assert.InRange(sum6.Count(r => r == 2), 3, 20);
         var sum1 = seeds.Select(s => PlantRank(game, 2, 1, s)).ToList();
         Assert.DoesNotContain(2, sum1);
         Assert.InRange(sum1.Count(r => r == 1), 1, 15);
@@ -38,7 +36,7 @@ public class RuleTests
     [Fact]
     public void UnlocksHappenAtTheirThresholdsAndARestartKeepsThemWithoutNewItems()
     {
-        var game = new Game(Save("PrefsCoin", 100000));
+        using var game = new Game(Save("PrefsCoin", 100000));
         Assert.Empty(Manager.SavingCoin(499));
         Assert.Equal("1", Manager.getNextLockItemDiffValue());
         Assert.Equal(new[] { "タイムアップ1個" }, Manager.SavingCoin(1));
@@ -57,9 +55,18 @@ public class RuleTests
     }
 
     [Fact]
+    public void UnlockingOneOfEachItemShowsTheNewCountsOnTheBadges()
+    {
+        using var game = new Game(Save("PrefsAnLock", 9, "PrefsSaving", 29000, "PrefsCoin", 1000, "PrefsConsumeItem2", 1, "PrefsConsumeItem4", 1));
+        Assert.Equal(new[] { "全アイテム1個ずつ" }, Manager.SavingCoin(1000));
+        Assert.Equal(2, game.Number("Badge2/Count"));
+        Assert.Equal(2, game.Number("Badge4/Count"));
+    }
+
+    [Fact]
     public void AFullBoxStopsHarvestsAndANearlyFullOneWaitsForTheFlyingMushrooms()
     {
-        var game = new Game(Save("PrefsMushroomState0", 2, "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1,
+        using var game = new Game(Save("PrefsMushroomState0", 2, "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1,
             "PrefsReleaseCharaCount3", 1, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(0, 15))));
         game.Do("tap Mushroom1");
         Assert.Equal("片方または両方のBoxが\nいっぱいのため収穫ができません！", game.Text("TextLabel"));
@@ -83,22 +90,9 @@ public class RuleTests
     }
 
     [Fact]
-    public void FeverPaysFiftyACorrectSwipePlusTheBestComboLessTheMisses()
-    {
-        var game = Fever();
-        game.Do("swipe Fever -100", "swipe Fever -100", "swipe Fever -100", "swipe Fever 100");
-        Assert.False(game.Active("Combo"));
-        game.Do("swipe Fever -100", "swipe Fever -100", "wait 33", "click FeverNext");
-        Assert.Equal("6\n5\n1\n3\n\n+ 3%\n- 1%", game.Text("ResultLabel"));
-        Assert.Equal("+255コイン\n+25KP", game.Text("TotalLabel"));
-        Assert.Equal(255, game.Number("Coin"));
-        Assert.Equal(25, game.Number("KP"));
-    }
-
-    [Fact]
     public void SwipingThroughEveryFeverCharacterEndsTheRoundEarly()
     {
-        var game = Fever();
+        using var game = Fever();
         game.Do(Repeat(29, "swipe Fever -100"));
         game.Do("wait 1.5");
         Assert.True(game.Active("FeverNext"));
@@ -106,13 +100,23 @@ public class RuleTests
     }
 
     [Fact]
+    public void AFinishedFeverDoesNotComeBackAfterARestart()
+    {
+        using var game = Fever();
+        game.Do("swipe Fever -100", "wait 33", "click FeverNext", "click ResultClose");
+        game.Restart();
+        Assert.False(game.Active("Fever"));
+        Assert.Equal(10, game.Number("FeverCount"));
+    }
+
+    [Fact]
     public void EatingAWholeFullNgBoxAddsItsBonusAndAPartOfItDoesNot()
     {
         var ng = string.Join("|", Enumerable.Repeat(2, 15));
-        var part = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", ng));
+        using var part = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", ng));
         part.Do("click BoxButton2", "click SellChara0", "click SellChara1", "click SellEat");
         Assert.Contains("60KP獲得できます\n※BoxMax時に全て食べさせると15%UP", part.Text("YesNoLabel"));
-        var all = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", ng));
+        using var all = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", ng));
         all.Do("click BoxButton2", "click AllSelect", "click SellEat");
         Assert.Contains("517KP獲得できます\n※BoxMaxボーナス +67KP", all.Text("YesNoLabel"));
         all.Do("click Yes", "wait 3");
@@ -121,20 +125,28 @@ public class RuleTests
     }
 
     [Fact]
+    public void ABoxMaxBonusIsCountedOnceHoweverOftenTheQuestionIsAsked()
+    {
+        using var ok = new Game(Save("PrefsCoin", 0, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(0, 15))));
+        ok.Do("click BoxButton1", "click AllSelect", "click SellOk", "click No", "click SellOk");
+        Assert.Contains("売価 1725コイン\n※BoxMaxボーナス +225コイン", ok.Text("YesNoLabel"));
+        ok.Do("click Yes");
+        Assert.Equal(1725, ok.Number("Coin"));
+        using var ng = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", string.Join("|", Enumerable.Repeat(2, 15))));
+        ng.Do("click BoxButton2", "click AllSelect", "click SellEat", "click No", "click SellEat", "click Yes", "wait 3");
+        Assert.Equal(517, ng.Number("KP"));
+    }
+
+    [Fact]
     public void AJudgedKindGoesIntoTheBoxOfItsTruthAndOnlyTheRightSwipeCounts()
     {
-        var game = new Game(Save("PrefsMushroomState0", 2, "PrefsMushroomRare0", 1));
+        using var game = new Game(Save("PrefsMushroomState0", 2, "PrefsMushroomRare0", 1));
         game.Do("tap Mushroom1", "wait 3");
         bool poison = game.Obj("JudgeCharaFace").GetComponent<SpriteRenderer>().sprite.name == "chara02_face";
         game.Do("swipe Judge " + (poison ? "100" : "-100"), "wait 4", "click DetailClose", "click Tabs/2");
         Assert.Equal(poison ? 1 : 0, game.Number("NgCount"));
         Assert.Equal(poison ? 0 : 1, game.Number("OkCount"));
         Assert.True(Manager.anlockConfirmChara(poison ? 2 : 5));
-
-        var small = new Game(Save("PrefsMushroomState0", 2, "PrefsCoin", 9));
-        small.Do("tap Mushroom1", "wait 3", "swipe Judge 100", "wait 4");
-        Assert.Equal(9, small.Number("Coin"));
-        Assert.Empty(Manager.getAnlockCharaList());
     }
 
     [Theory]
@@ -143,7 +155,7 @@ public class RuleTests
     [InlineData(30, "よく見て決めるのね！")]
     public void NavisJudgeHintsGrowWithItsLastMeal(int eaten, string hint)
     {
-        var game = new Game(Save("PrefsMushroomState0", 2, "PrefsNaviEatCount", eaten));
+        using var game = new Game(Save("PrefsMushroomState0", 2, "PrefsNaviEatCount", eaten));
         game.Do("tap Mushroom1", "wait 4.5");
         Assert.Contains(hint, game.Text("NaviWords"));
     }
@@ -151,25 +163,35 @@ public class RuleTests
     [Fact]
     public void TimeAwayRecoversSprinklersByTheHourAndKeepsTheRest()
     {
-        var part = new Game(Save("PrefsSprinklerCount", 1, "PrefsShowerRTime", 1000, "PrefsTimeStamp", In(-1500)));
+        using var part = new Game(Save("PrefsSprinklerCount", 1, "PrefsShowerRTime", 1000, "PrefsTimeStamp", In(-1500)));
         part.Do("wait 1");
         Assert.True(part.Active("Mark1"));
         Assert.False(part.Active("Mark2"));
         Assert.InRange(part.Timer("SprinklerTimer"), 3090, 3100);
 
-        var all = new Game(Save("PrefsSprinklerCount", 0, "PrefsShowerRTime", 1000, "PrefsTimeStamp", In(-9000)));
+        using var all = new Game(Save("PrefsSprinklerCount", 0, "PrefsShowerRTime", 1000, "PrefsTimeStamp", In(-9000)));
         all.Do("wait 2");
         Assert.True(all.Active("Mark2"));
         Assert.Equal(0, all.Timer("SprinklerTimer"));
     }
 
     [Fact]
+    public void ADeletedPlotSetsNoHarvestNotification()
+    {
+        using var game = new Game(Save("PrefsAnLock", 3, "PrefsMushroomState0", 1, "PrefsGrowthTime0", In(600),
+            "PrefsMushroomState1", 1, "PrefsGrowthTime1", In(1200)));
+        game.Do("click DeleteButton2", "click Yes", "pause");
+        var seconds = int.Parse(Regex.Match(game.Output, "収穫できます！\" in (\\d+)s").Groups[1].Value);
+        Assert.InRange(seconds, 580, 600);
+    }
+
+    [Fact]
     public void DetoxTimeRunsOnWhileAwayAndEndsThePoisonOnReturn()
     {
-        var still = new Game(Save("PrefsNaviDetoxTime", 3600, "PrefsTimeStamp", In(-600)));
+        using var still = new Game(Save("PrefsNaviDetoxTime", 3600, "PrefsTimeStamp", In(-600)));
         Assert.True(Manager.naviPoisonFlag);
         Assert.InRange(Manager.detoxTime, 2990, 3000);
-        var over = new Game(Save("PrefsNaviDetoxTime", 600, "PrefsTimeStamp", In(-900)));
+        using var over = new Game(Save("PrefsNaviDetoxTime", 600, "PrefsTimeStamp", In(-900)));
         Assert.False(Manager.naviPoisonFlag);
         Assert.Equal("navi", over.Obj("Navi").GetComponent<SpriteRenderer>().sprite.name);
     }

@@ -10,7 +10,7 @@ namespace DG.Tweening
 
     public enum Ease { OutQuad, Linear, InQuint }
 
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum LogBehaviour { ErrorsOnly }
 
     public static class DOTween
     {

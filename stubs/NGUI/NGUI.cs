@@ -7,10 +7,9 @@ public class UIWidget : MonoBehaviour
 {
     public Color color = Color.white;
     public int width = 100;
-    public int height = 100;
 
     public void MakePixelPerfect() { }
-    public void SetDimensions(int w, int h) { width = w; height = h; }
+    public void SetDimensions(int w, int h) { width = w; }
 }
 
 public class UISprite : UIWidget
@@ -40,15 +39,12 @@ public class UIScrollView : MonoBehaviour
 public class UIButton : MonoBehaviour
 {
     public List<EventDelegate> onClick = new List<EventDelegate>();
-    string normal;
 
     // Setting the normal sprite shows it on the button's own sprite.
     public string normalSprite
     {
-        get { return normal; }
         set
         {
-            normal = value;
             var sprite = GetComponent<UISprite>();
             if (sprite) sprite.spriteName = value;
         }

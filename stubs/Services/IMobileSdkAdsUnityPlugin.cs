@@ -3,9 +3,9 @@ using UnityEngine;
 
 public static class IMobileSdkAdsUnityPlugin
 {
-    public enum AdType { BANNER, RECTANGLE }
-    public enum AdAlignPosition { LEFT, CENTER, RIGHT }
-    public enum AdValignPosition { TOP, MIDDLE, BOTTOM }
+    public enum AdType { RECTANGLE }
+    public enum AdAlignPosition { CENTER }
+    public enum AdValignPosition { TOP }
 
     public static void registerInline(string pid, string mid, string sid) { Debug.Log("[iMobile] registerInline " + sid); }
     public static void registerFullScreen(string pid, string mid, string sid) { Debug.Log("[iMobile] registerFullScreen " + sid); }

@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;
     }
@@ -59,7 +58,7 @@ namespace UnityEngine
         public bool enabled = true;
     }
 
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public abstract class Collider2D : Component
     {
@@ -108,7 +107,7 @@ namespace UnityEngine
 
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity = velocity + force / mass * (mode == ForceMode2D.Impulse ? 1f : Time.deltaTime);
+            velocity = velocity + force / mass;
         }
     }
 

@@ -113,7 +113,8 @@ namespace UnityEngine
             foreach (var mb in behaviours.ToArray()) CallNamed(mb, "OnApplicationPause", paused);
         }
 
-        public static void Quit() { PlayerPrefs.Save(); }
+        /// <summary>As a phone closes an app: the pause first, then the save.</summary>
+        public static void Quit() { Pause(true); PlayerPrefs.Save(); }
 
         // ---- lifecycle ----
 

@@ -28,7 +28,6 @@ namespace UnityEngine
         internal Object ShallowCopy() { return (Object)MemberwiseClone(); }
 
         public static Object Instantiate(Object original) { return Host.Clone(original, null); }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Host.Clone(original, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             return Host.Clone(original, position);
@@ -140,13 +139,11 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
+        public string tag { get { return go.tag; } }
         public override string name { get { return go.name; } set { go.name = value; } }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
     }
 
@@ -213,11 +210,7 @@ namespace UnityEngine
             set { localPosition = parentTransform is null ? value : value - parentTransform.position; }
         }
 
-        public Quaternion rotation
-        {
-            get { return Quaternion.Euler(eulerAngles); }
-            set { eulerAngles = value.eulerAngles; }
-        }
+        public Quaternion rotation { set { eulerAngles = value.eulerAngles; } }
 
         // Host.Clone: a copy with no parent and no children yet.
         internal Transform CopyAlone()
@@ -235,7 +228,6 @@ namespace UnityEngine
             copyParent.children.Add(this);
         }
 
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public Transform FindChild(string path)

@@ -9,7 +9,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { Android, IPhonePlayer }
+    public enum RuntimePlatform { Android }
 
     public static class Application
     {
@@ -90,10 +90,8 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            this.url = url;
             bytes = File.Exists(url) ? File.ReadAllBytes(url) : new byte[0];
         }
-        public string url { get; }
         public byte[] bytes { get; }
         public bool isDone { get { return true; } }
     }
