@@ -117,7 +117,7 @@ public class RuleTests
         part.Do("click BoxButton2", "click SellChara0", "click SellChara1", "click SellEat");
         Assert.Contains("60KP獲得できます\n※BoxMax時に全て食べさせると15%UP", part.Text("YesNoLabel"));
         using var all = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", ng));
-        all.Do("click BoxButton2", "click AllSelect", "click SellEat");
+        all.Do("click BoxButton2", "click AllSelect", "click SellEat", "click No", "click SellEat");
         Assert.Contains("517KP獲得できます\n※BoxMaxボーナス +67KP", all.Text("YesNoLabel"));
         all.Do("click Yes", "wait 3");
         Assert.Equal(517, all.Number("KP"));
@@ -125,16 +125,13 @@ public class RuleTests
     }
 
     [Fact]
-    public void ABoxMaxBonusIsCountedOnceHoweverOftenTheQuestionIsAsked()
+    public void TheSellBonusIsCountedOnceHoweverOftenTheQuestionIsAsked()
     {
         using var ok = new Game(Save("PrefsCoin", 0, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(0, 15))));
         ok.Do("click BoxButton1", "click AllSelect", "click SellOk", "click No", "click SellOk");
         Assert.Contains("売価 1725コイン\n※BoxMaxボーナス +225コイン", ok.Text("YesNoLabel"));
         ok.Do("click Yes");
         Assert.Equal(1725, ok.Number("Coin"));
-        using var ng = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", string.Join("|", Enumerable.Repeat(2, 15))));
-        ng.Do("click BoxButton2", "click AllSelect", "click SellEat", "click No", "click SellEat", "click Yes", "wait 3");
-        Assert.Equal(517, ng.Number("KP"));
     }
 
     [Fact]
