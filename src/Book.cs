@@ -311,6 +311,7 @@ public class Book : MonoBehaviour {
 			yield return www;
 			
 			File.WriteAllBytes (filePath, www.bytes);
+			www.Dispose ();
 		}
 		
 		if(mReleaseFlag){

@@ -220,7 +220,7 @@ public class Fever : MonoBehaviour {
 		Combo(answer);
 		bCharaSub.BlownOff (direction, answer);	
 		
-		if( nowFlickNum < maxNum-1 ){
+		if( nowFlickNum < maxNum ){
 			CreateBlownCharacter();
 			ChangeSpriteCharacter();
 		}else{
@@ -306,7 +306,7 @@ public class Fever : MonoBehaviour {
 		}
 		
 		nowNum++;
-		if (nowNum >= maxNum) {
+		if (nowNum > maxNum) {
 			fCharaSp [fCharaSp.Length - 1].spriteName = "clear";
 		} else {
 			fCharaSp [fCharaSp.Length - 1].spriteName = "chara0"+fCharaIds[nowNum-1];

@@ -464,6 +464,14 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
         }
         #endregion
 
+        // iOSではiOS用のIDを使う
+        if (Application.platform != RuntimePlatform.Android)
+        {
+            IMOBILE_MID = IMOBILE_MID_IOS;
+            IMOBILE_BANNER_SID = IMOBILE_BANNER_SID_IOS;
+            IMOBILE_INTERSTITIAL_SID = IMOBILE_INTERSTITIAL_SID_IOS;
+        }
+
         // イモビ表示
         IMobileSdkAdsUnityPlugin.registerInline( IMOBILE_PID, IMOBILE_MID, IMOBILE_BANNER_SID );
         IMobileSdkAdsUnityPlugin.start( IMOBILE_BANNER_SID );

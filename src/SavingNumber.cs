@@ -59,6 +59,7 @@ public class SavingNumber : MonoBehaviour {
 			break;
 		}
 
+		tempCount = -1;
 		setNumber (debugNum);
 	}
 

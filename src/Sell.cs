@@ -106,6 +106,13 @@ public class Sell : MonoBehaviour
                 PageR.SetActive(true);
             }
         }
+        //１ページに収まったら１ページ目に戻す
+        if (max <= 15 && pageNum == 1)
+        {
+            pageNum = 0;
+            PageL.SetActive(false);
+            buyCharas.localPositionX(0);
+        }
     }
     public void NextPage()
     {
@@ -199,6 +206,7 @@ public class Sell : MonoBehaviour
         if(GameManager.Instance.naviPoisonFlag)
         {
             GameManager.Instance.dManager.ShowEatPoisonFailedDialog();
+            return;
         }
         string msg = null;
         bonus = 0;

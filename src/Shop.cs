@@ -57,10 +57,10 @@ public class Shop : MonoBehaviour
         else
         {
             selectNum = num;
-            btn.color = selectColor;
             if (selectSprite)
                 selectSprite.color = defColor;
             selectSprite = btn;
+            btn.color = selectColor;
             shopBalloonLabel.text = string.Format(itemInfo[num], GameManager.Instance.getItemCount(num));
         }
 

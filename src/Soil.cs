@@ -482,7 +482,7 @@ public class Soil : MonoBehaviour
 
         // With 1 second left, CountDown completes the plot within the next ticks.
         remainTime = 1;
-        growthTimeSt = DateTime.Parse(growthTimeSt).AddSeconds(-remainTime).ToString();
+        growthTimeSt = DateTime.Now.AddSeconds(remainTime).ToString();
 
         PlayerPrefs.SetString("PrefsGrowthTime" + soilID, growthTimeSt);
 

@@ -84,8 +84,8 @@ public class dAnLock : MonoBehaviour
         value.text = valueText; 
     }
     public void OnSubmit(){
-        // int.Parse throws on input that is not numeric. Zero does nothing.
-        saving = int.Parse(myInput.value);
+        // Input that is not numeric counts as zero. Zero does nothing.
+        int.TryParse(myInput.value, out saving);
         if (saving == 0) {
             return;
         }

@@ -7,11 +7,16 @@ public class myParticle : MonoBehaviour {
 	[SerializeField] ParticleSystem particle;
 
 	void OnEnable () {
-		// endFlag stays true once set, so later enables never start a second wait.
+		// endFlag is set while the wait runs, so an enable never starts a second wait.
 		if (endFlag) {
 			return;
 		}
 		StartCoroutine ("EndParticle");
+	}
+
+	void OnDisable () {
+		// Disabling stops the wait, so the next enable starts it again.
+		endFlag = false;
 	}
 
 	IEnumerator EndParticle(){

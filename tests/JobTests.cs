@@ -166,8 +166,8 @@ public class JobTests
     [Fact]
     public void Job10_FeedingTheNgBoxGivesKpAndPoisonsNaviUntilTheDetoxEnds()
     {
-        using var game = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", "2|4"));
-        game.Do("click BoxButton2", "click AllSelect", "click SellEat");
+        using var game = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", "2|4|7"));
+        game.Do("click BoxButton2", "click SellChara0", "click SellChara1", "click SellEat");
         Assert.Contains("130KP獲得できます", game.Text("YesNoLabel"));
         game.Do("click Yes", "wait 3");
         Assert.Equal(130, game.Number("KP"));
@@ -175,7 +175,10 @@ public class JobTests
         game.Do("tap Navi", "wait 2");
         Assert.True(game.Active("PoisonDialog"));
         Assert.InRange(game.Timer("DetoxTime"), 3590, 3599);
-        game.Do("click PoisonClose", "wait 3600");
+        game.Do("click PoisonClose", "click BoxButton2", "click SellChara0", "click SellEat");
+        Assert.StartsWith("すでに毒状態のため使用できません！", game.Text("TextLabel"));
+        Assert.Null(game.Obj("Dialog").GetComponent<DialogManager>().onOk);
+        game.Do("click TextOk", "click SellClose", "wait 3600");
         Assert.Equal("navi", game.Obj("Navi").GetComponent<SpriteRenderer>().sprite.name);
     }
 
@@ -220,7 +223,9 @@ public class JobTests
         Assert.Equal(1, game.Pref("PrefsMushroomRare0") + game.Pref("PrefsMushroomRare1"));
         game.Do("click Item3", "click Yes");
         Assert.Equal(3, game.Pref("PrefsMushroomRare0") + game.Pref("PrefsMushroomRare1"));
-        game.Do("click Item0", "click Yes", "wait 3");
+        game.Do("click Item0", "click Yes");
+        game.Restart();
+        game.Do("wait 3");
         Assert.True(Grown(game, 1) != Grown(game, 2));
         game.Do("click Item1", "click Yes", "wait 3");
         Assert.True(Grown(game, 1) && Grown(game, 2));

@@ -93,7 +93,7 @@ public class RuleTests
     public void SwipingThroughEveryFeverCharacterEndsTheRoundEarly()
     {
         using var game = Fever();
-        game.Do(Repeat(29, "swipe Fever -100"));
+        game.Do(Repeat(30, "swipe Fever -100"));
         game.Do("wait 1.5");
         Assert.True(game.Active("FeverNext"));
         Assert.Equal("clear", game.Sprite("FeverNext0"));

@@ -86,14 +86,15 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WWW
+    public sealed class WWW : IDisposable
     {
         public WWW(string url)
         {
             bytes = File.Exists(url) ? File.ReadAllBytes(url) : new byte[0];
         }
-        public byte[] bytes { get; }
+        public byte[] bytes { get; private set; }
         public bool isDone { get { return true; } }
+        public void Dispose() { bytes = null; }
     }
 
     public static class Screen
