@@ -972,8 +972,8 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
     public void poisonMushroomTweenMove()
     {
         Sequence sequence = DOTween.Sequence().OnComplete(naviPoisonEnd);
-        sequence.Append((poisonMushroom.DOMove(new Vector3(0f, 0.5f, 0f), 0.65f)));
-        sequence.Append((poisonMushroom.DOMove(Vector3.zero, 0.65f)));
+        sequence.Append(poisonMushroom.DOMove(new Vector3(0f, 0.5f, 0f), 0.65f));
+        sequence.Append(poisonMushroom.DOMove(Vector3.zero, 0.65f));
         sequence.SetEase(Ease.InQuint);
         sequence.Join(poisonMushroom.DOScale(0.2f, 0.50f).SetDelay(0.25f).SetEase(Ease.Linear));
         sequence.Play();
@@ -981,7 +981,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
 
     public float NaviGrowthPercent()
     {
-        return (float)eatCount / (float)maxEatCount * 100f;
+        return (float)eatCount / maxEatCount * 100f;
     }
 
     #endregion
@@ -1472,7 +1472,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
     {
         feverNumber.setNumber(feverCount);
 
-        feverGauge.fillAmount = (float)(feverCountFix - feverCount) / (float)feverCountFix;
+        feverGauge.fillAmount = (float)(feverCountFix - feverCount) / feverCountFix;
 
         //ゼロでフィーバーモード
         if (feverCount <= 0)

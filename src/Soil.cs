@@ -82,11 +82,10 @@ public class Soil : MonoBehaviour
         {
             growthTimeSt = PlayerPrefs.GetString("PrefsGrowthTime" + soilID);
             remainTime = ConvertRemainTime();
-            int grow_temp = maxRemainTime - remainTime;
 
             // Example: maxRemainTime 600 and remainTime 200 give 400/600 ≈ 0.67. Below 0.5 the
             // mushroom stays at its default look.
-            growPercent = (float)grow_temp / (float)maxRemainTime;
+            growPercent = (float)(maxRemainTime - remainTime) / maxRemainTime;
 
             if (growPercent >= 0.5f)
             {
@@ -248,7 +247,7 @@ public class Soil : MonoBehaviour
             OnComplete();
         }
 
-        growPercent = (float)(maxRemainTime - remainTime) / (float)maxRemainTime;
+        growPercent = (float)(maxRemainTime - remainTime) / maxRemainTime;
 
         //50%以下の時は何も変化なし
         if (growPercent >= 0.5f)
@@ -301,7 +300,7 @@ public class Soil : MonoBehaviour
         }
         else
         {
-            int timeSpan = (int)(growthTimeDt.Subtract(curTime).TotalSeconds);
+            int timeSpan = (int)growthTimeDt.Subtract(curTime).TotalSeconds;
             Debug.Log(string.Format("残り時間{0}秒 : {1}",timeSpan,soilID));
             return timeSpan;
         }
@@ -513,7 +512,7 @@ public class Soil : MonoBehaviour
            CancelInvoke("TutorialCountDown");
         }
 
-        growPercent = (float)(maxRemainTime - remainTime) / (float)maxRemainTime;
+        growPercent = (float)(maxRemainTime - remainTime) / maxRemainTime;
 
         //50%以下の時は何も変化なし
         if (growPercent >= 0.5f)

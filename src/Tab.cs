@@ -17,8 +17,7 @@ public class Tab : MonoBehaviour {
     {
         if (GameManager.Instance.home.checkSellActive())
             return;
-        int num;
-        num = int.Parse(tab.name);
+        int num = int.Parse(tab.name);
         tab.spriteName =  tabName[0];
         if (tempTabSp)
         {
