@@ -177,7 +177,7 @@ public class Fever : MonoBehaviour {
 		} else {
 			timer.setCount(--timeLimit);
 			if(naviFlag){
-				nLabel.text = naviTexts[Random.Range(0,naviTexts.Length)];;
+				nLabel.text = naviTexts[Random.Range(0,naviTexts.Length)];
 			}
 			naviFlag = !naviFlag;
 		}

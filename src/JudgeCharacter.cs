@@ -18,7 +18,7 @@ public class JudgeCharacter : MonoBehaviour {
 			mySprites [i].gameObject.SetActive (sps [i].gameObject.activeSelf);
 			mySprites [i].sprite = sps [i].sprite;
 		}
-		base.gameObject.SetActive (true);
+		gameObject.SetActive (true);
 	}
 
 	void OnReset() {
@@ -27,7 +27,7 @@ public class JudgeCharacter : MonoBehaviour {
 	}
 
 	public void TweenMove(Vector3[] vec) {
-		Sequence sec = DOTween.Sequence ().OnComplete (new TweenCallback (OnFinish));
+		Sequence sec = DOTween.Sequence ().OnComplete (OnFinish);
 		sec.Append (myTrans.DOMove (vec[0], 0.65f));
 		sec.Append (myTrans.DOMove (vec[1], 0.65f));
 		sec.Append (myTrans.DOMove (vec[2], 0.65f));
@@ -36,7 +36,7 @@ public class JudgeCharacter : MonoBehaviour {
 	}
 
 	void OnFinish() {
-		base.gameObject.SetActive (false);
+		gameObject.SetActive (false);
 		SingletonMonoBehaviourFast<GameManager>.Instance.effecManager.FeverOkParticle (myTrans.position);
 	}
 }

@@ -26,7 +26,7 @@ public class MushRoom : MonoBehaviour {
 			SingletonMonoBehaviourFast<GameManager>.Instance.addReserveCount ();
 			this.gameObject.tag = "Untagged";
 			Vector3[] vec = SingletonMonoBehaviourFast<GameManager>.Instance.getMovePosition (mySoil.mushroomNumber);
-			Sequence sec = DOTween.Sequence ().OnComplete (new TweenCallback (OnFinish));
+			Sequence sec = DOTween.Sequence ().OnComplete (OnFinish);
 			sec.Append (myTrans.DOScale (0.7f, 0.15f));
 			sec.Append (myTrans.DOScale (1f, 0.15f));
 			sec.Append (myTrans.DOMove (vec [0], 0.35f));

@@ -230,7 +230,7 @@ public class Sell : MonoBehaviour
         {
             boxList[i] = -1;
         }
-        boxList.RemoveAll((n) => { return n == -1; });
+        boxList.RemoveAll(n => n == -1);
         sellList.Clear();
         tKp = 0;
         kp.setNumber(0);
@@ -269,7 +269,7 @@ public class Sell : MonoBehaviour
         {
             boxList[i] = -1;
         }
-        boxList.RemoveAll((n) => { return n == -1; });
+        boxList.RemoveAll(n => n == -1);
         sellList.Clear();
         tCoin = 0;
         coin.setNumber(0);

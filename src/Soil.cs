@@ -133,7 +133,7 @@ public class Soil : MonoBehaviour
         {
             case 0:
                 //何もない場合 アイテム入れる？ダイアログだす
-                GameManager.Instance.dManager.ShowSetItemDialog(new DialogManager.OnSetItem(SetItem));
+                GameManager.Instance.dManager.ShowSetItemDialog(SetItem);
                 break;
             case 1:
                 //栽培中の場合はステータス表示のみ
@@ -343,7 +343,7 @@ public class Soil : MonoBehaviour
     //きのこ削除処理
     public void OnDelete()
     {
-        GameManager.Instance.dManager.ShowDeleteDialog(new DialogManager.OnOk(ResetMushroom));
+        GameManager.Instance.dManager.ShowDeleteDialog(ResetMushroom);
 
     }
 

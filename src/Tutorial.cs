@@ -177,7 +177,7 @@ public class Tutorial : MonoBehaviour {
 		noBtn.GetComponent<BoxCollider>().enabled = false;
 		noBtn.OnEnabled ();
 		tutorialFrame.gameObject.SetActive(true);
-		EventDelegate.Add (tutorialBtn.GetComponent<UIButton> ().onClick, new EventDelegate.Callback (NextPoisonTalk));
+		EventDelegate.Add (tutorialBtn.GetComponent<UIButton> ().onClick, NextPoisonTalk);
 		NextPoisonTalk();
 	}
 
@@ -205,7 +205,7 @@ public class Tutorial : MonoBehaviour {
 		noBtn.GetComponent<BoxCollider>().enabled = true;
 		noBtn.OnEnabled ();
 		tutorialFrame.gameObject.SetActive(false);
-		EventDelegate.Remove (tutorialBtn.GetComponent<UIButton> ().onClick, new EventDelegate.Callback (NextPoisonTalk));
+		EventDelegate.Remove (tutorialBtn.GetComponent<UIButton> ().onClick, NextPoisonTalk);
 		GameManager.Instance.PoisonTutorialEnd();
 	}
 
@@ -222,7 +222,7 @@ public class Tutorial : MonoBehaviour {
 		case 7:
 			tutorialStopFlag = true;
 			tutorialBtn.SetActive(false);
-			EventDelegate.Add (chara0.onClick, new EventDelegate.Callback (PoisonSelect));
+			EventDelegate.Add (chara0.onClick, PoisonSelect);
 			ArrowChangePosition(chara0.transform.position,false);
 			break;
 		case 9:
@@ -242,20 +242,20 @@ public class Tutorial : MonoBehaviour {
 		tutorialLabel.text = "食べさせるボタンをタップするのね！";
 		chara0.enabled = false;
 		ArrowChangePosition(eatBtn.transform.position,true);
-		EventDelegate.Add (eatBtn.onClick, new EventDelegate.Callback (EatOk));
-		EventDelegate.Remove (chara0.onClick, new EventDelegate.Callback (PoisonSelect));
+		EventDelegate.Add (eatBtn.onClick, EatOk);
+		EventDelegate.Remove (chara0.onClick, PoisonSelect);
 	}
 
 	void EatOk(){
 		tutorialLabel.text = "はいをタップするのね！";
-		EventDelegate.Remove (eatBtn.onClick, new EventDelegate.Callback (EatOk));
-		EventDelegate.Add (yesBtn.onClick, new EventDelegate.Callback (EatEnd));
+		EventDelegate.Remove (eatBtn.onClick, EatOk);
+		EventDelegate.Add (yesBtn.onClick, EatEnd);
 		ArrowChangePosition(yesBtn.transform.position,false);
 	}
 
 	void EatEnd(){
 		tutorialBtn.SetActive(true);
-		EventDelegate.Remove (yesBtn.onClick, new EventDelegate.Callback (EatEnd));
+		EventDelegate.Remove (yesBtn.onClick, EatEnd);
 		tutorialArrow.gameObject.SetActive (false);
 		tutorialFrame.gameObject.SetActive(false);
 	}
@@ -297,7 +297,7 @@ public class Tutorial : MonoBehaviour {
 				OnPoisonTalk ();
 				tutorialBtn.SetActive(false);
 				ArrowChangePosition(healBtn.transform.position,false);
-				EventDelegate.Add (healBtn.onClick, new EventDelegate.Callback (useDrHeal));
+				EventDelegate.Add (healBtn.onClick, useDrHeal);
 				GameManager.Instance.showNaviDialog ();
 				GameManager.Instance.addItem(4,1);
 				return;
@@ -306,8 +306,8 @@ public class Tutorial : MonoBehaviour {
 	}
 
 	private void useDrHeal(){
-		EventDelegate.Remove (healBtn.onClick, new EventDelegate.Callback (useDrHeal));
-		EventDelegate.Add (yesBtn.onClick, new EventDelegate.Callback (confirmYes));
+		EventDelegate.Remove (healBtn.onClick, useDrHeal);
+		EventDelegate.Add (yesBtn.onClick, confirmYes);
 		ArrowChangePosition(yesBtn.transform.position,true);
 	}
 
@@ -315,7 +315,7 @@ public class Tutorial : MonoBehaviour {
 		tutorialStopFlag = false;
 		tutorialBtn.SetActive(true);
 		tutorialArrow.gameObject.SetActive (false);
-		EventDelegate.Remove (yesBtn.onClick, new EventDelegate.Callback (confirmYes));
+		EventDelegate.Remove (yesBtn.onClick, confirmYes);
 		NextPoisonTalk();
 	}
 
@@ -340,7 +340,7 @@ public class Tutorial : MonoBehaviour {
 		onFTEnd = end;
 		tutorialBtn.SetActive(true);
 		tutorialFrame.gameObject.SetActive(true);
-		EventDelegate.Add (tutorialBtn.GetComponent<UIButton> ().onClick, new EventDelegate.Callback (NextFeverTalk));
+		EventDelegate.Add (tutorialBtn.GetComponent<UIButton> ().onClick, NextFeverTalk);
 		NextFeverTalk ();
 	}
 
@@ -348,7 +348,7 @@ public class Tutorial : MonoBehaviour {
 		onFTEnd ();
 		gameObject.SetActive(false);
 		tutorialFrame.gameObject.SetActive(false);
-		EventDelegate.Remove (tutorialBtn.GetComponent<UIButton> ().onClick, new EventDelegate.Callback (NextFeverTalk));
+		EventDelegate.Remove (tutorialBtn.GetComponent<UIButton> ().onClick, NextFeverTalk);
 		GameManager.Instance.FeverTutorialEnd ();
 	}
 
@@ -382,7 +382,7 @@ public class Tutorial : MonoBehaviour {
 
 	public void TutorialStart () {
 		gameObject.SetActive(true);
-		EventDelegate.Add (tutorialBtn.GetComponent<UIButton> ().onClick, new EventDelegate.Callback (NextTalk));
+		EventDelegate.Add (tutorialBtn.GetComponent<UIButton> ().onClick, NextTalk);
 		tutorialStopFlag = false;
 		tutorialNum = debugNum;
 		soilTapCount = 0;
@@ -476,7 +476,7 @@ public class Tutorial : MonoBehaviour {
 		tutorialBtn.gameObject.SetActive(false);
 		tutorialFrame.gameObject.SetActive(false);
 		tutorialArrow.gameObject.SetActive(false);
-		EventDelegate.Remove (tutorialBtn.GetComponent<UIButton> ().onClick, new EventDelegate.Callback (NextTalk));
+		EventDelegate.Remove (tutorialBtn.GetComponent<UIButton> ().onClick, NextTalk);
 		GameManager.Instance.dManager.ShowTutorialEndDialog (GameManager.Instance.TutorialEnd);
 	}
 	
@@ -603,7 +603,7 @@ public class Tutorial : MonoBehaviour {
 		colTag = null;
 		soilTapFlag = true;
 		deleteBtn.SetActive(false);
-		EventDelegate.Add (setOkBtn.onClick, new EventDelegate.Callback (showSoilSetDialogOk));
+		EventDelegate.Add (setOkBtn.onClick, showSoilSetDialogOk);
 		ArrowChangePosition(soil1.position,true);
 		tutorialBtn.SetActive(false);
 	}
@@ -619,7 +619,7 @@ public class Tutorial : MonoBehaviour {
 		colTag = null;
 		MoneyFramePosition ();
 		tutorialArrow.gameObject.SetActive(false);
-		EventDelegate.Remove (setOkBtn.onClick, new EventDelegate.Callback (showSoilSetDialogOk));
+		EventDelegate.Remove (setOkBtn.onClick, showSoilSetDialogOk);
 		tutorialSoil.StartTutorialCount ();
 		tutorialBtn.SetActive(true);
 		tutorialStopFlag = false;
@@ -646,13 +646,13 @@ public class Tutorial : MonoBehaviour {
 	//**** スプリンクラーのチュートリアルstart ****
 	void TapOKSpriker(){
 		tutorialBtn.SetActive(false);
-		EventDelegate.Add (sprinkerBtn.onClick, new EventDelegate.Callback (TapSpriker));
+		EventDelegate.Add (sprinkerBtn.onClick, TapSpriker);
 		sprinkerBtn.GetComponent<BoxCollider>().enabled = true;
 		sprinkerBtn.OnEnabled ();
 	}
 
 	void TapSpriker(){
-		EventDelegate.Remove (sprinkerBtn.onClick, new EventDelegate.Callback (TapSpriker));
+		EventDelegate.Remove (sprinkerBtn.onClick, TapSpriker);
 		sprinkerBtn.GetComponent<BoxCollider>().enabled = false;
 		tutorialBtn.SetActive(false);
 		tutorialStopFlag = false;
@@ -713,7 +713,7 @@ public class Tutorial : MonoBehaviour {
 		twitterBtn.GetComponent<BoxCollider> ().enabled = false;
 		faceBtn.OnEnabled ();
 		twitterBtn.OnEnabled ();
-		EventDelegate.Add (detailCloseBtn.onClick, new EventDelegate.Callback (BookTutorial));
+		EventDelegate.Add (detailCloseBtn.onClick, BookTutorial);
 	}
 
 	private void BookTutorial (){
@@ -724,7 +724,7 @@ public class Tutorial : MonoBehaviour {
 		tutorialArrow.gameObject.SetActive(false);
 		tutorialStopFlag = false;
 		NextTalk();
-		EventDelegate.Remove (detailCloseBtn.onClick, new EventDelegate.Callback (BookTutorial));
+		EventDelegate.Remove (detailCloseBtn.onClick, BookTutorial);
 		faceBtn.GetComponent<BoxCollider> ().enabled = true;
 		twitterBtn.GetComponent<BoxCollider> ().enabled = true;
 		faceBtn.OnEnabled ();
@@ -734,7 +734,7 @@ public class Tutorial : MonoBehaviour {
 	private void StartBuyTutorial (){
 		colTag = null;
 		book.enabled = true;
-		EventDelegate.Add (book.onClick, new EventDelegate.Callback (BuyTutorial));
+		EventDelegate.Add (book.onClick, BuyTutorial);
 		tutorialBtn.transform.positionY (TargetMoneyFrame.position.y);
 		ArrowChangePosition(book.transform.position,false);
 	}
@@ -744,7 +744,7 @@ public class Tutorial : MonoBehaviour {
 		book.enabled = false;
 		tutorialArrow.gameObject.SetActive(false);
 		tutorialBtn.transform.localPositionY (568);
-		EventDelegate.Remove (book.onClick, new EventDelegate.Callback (BuyTutorial));
+		EventDelegate.Remove (book.onClick, BuyTutorial);
 		tutorialStopFlag = false;
 		MoneyFramePosition ();
 		NextTalk();
@@ -758,15 +758,15 @@ public class Tutorial : MonoBehaviour {
 		homeButtons.localPositionY (100);
 		box.GetComponent<BoxCollider>().enabled = true;
 		box.OnEnabled ();
-		EventDelegate.Add (box.onClick, new EventDelegate.Callback (showBuyBox));
+		EventDelegate.Add (box.onClick, showBuyBox);
 		ArrowChangePosition(box.transform.position,true);
 		tutorialBtn.SetActive(false);
 	}
 
 	private void showBuyBox(){
 		colTag = null;
-		EventDelegate.Remove (box.onClick, new EventDelegate.Callback (showBuyBox));
-		EventDelegate.Add (chara0.onClick, new EventDelegate.Callback (BuySelect));
+		EventDelegate.Remove (box.onClick, showBuyBox);
+		EventDelegate.Add (chara0.onClick, BuySelect);
 		ArrowChangePosition(chara0.transform.position,false);
 		tutorialFrame.positionY (TargetMoneyFrame.position.y);
 		tutorialLabel.text = "収穫したキノコをタップするのね！";
@@ -777,15 +777,15 @@ public class Tutorial : MonoBehaviour {
 		tutorialLabel.text = "決定ボタンをタップするのね！";
 		chara0.enabled = false;
 		ArrowChangePosition(okBtn.transform.position,true);
-		EventDelegate.Remove (chara0.onClick, new EventDelegate.Callback (BuySelect));
-		EventDelegate.Add (okBtn.onClick, new EventDelegate.Callback (BuyOk));
+		EventDelegate.Remove (chara0.onClick, BuySelect);
+		EventDelegate.Add (okBtn.onClick, BuyOk);
 	}
 
 	private void BuyOk(){
 		colTag = null;
 		tutorialFrame.gameObject.SetActive (false);
-		EventDelegate.Remove (okBtn.onClick, new EventDelegate.Callback (BuyOk));
-		EventDelegate.Add (yesBtn.onClick, new EventDelegate.Callback (BuyTutorialEnd));
+		EventDelegate.Remove (okBtn.onClick, BuyOk);
+		EventDelegate.Add (yesBtn.onClick, BuyTutorialEnd);
 		ArrowChangePosition(yesBtn.transform.position,false);
 	}
 
@@ -794,7 +794,7 @@ public class Tutorial : MonoBehaviour {
 		chara0.enabled = true;
 		GameManager.Instance.home.HideBoxSell ();
 		tutorialFrame.gameObject.SetActive (true);
-		EventDelegate.Remove (yesBtn.onClick, new EventDelegate.Callback (BuyTutorialEnd));
+		EventDelegate.Remove (yesBtn.onClick, BuyTutorialEnd);
 		MoneyFramePosition ();
 		tutorialBtn.SetActive(true);
 		tutorialStopFlag = false;
