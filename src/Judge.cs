@@ -92,11 +92,11 @@ public class Judge : MonoBehaviour {
 		tweenFlag = false;
 		
 		//ナビの状態
-		int NaviGrowthPercent = (int)SingletonMonoBehaviourFast<GameManager>.Instance.NaviGrowthPercent ();
-		if (NaviGrowthPercent < 40) {
+		int naviGrowthPercent = (int)SingletonMonoBehaviourFast<GameManager>.Instance.NaviGrowthPercent ();
+		if (naviGrowthPercent < 40) {
 			naviTexts = naviTexts1;
 		
-		}else if (NaviGrowthPercent < 70) {
+		}else if (naviGrowthPercent < 70) {
 			naviTexts = naviTexts2;
 		}else {
 			naviTexts = naviTexts3;

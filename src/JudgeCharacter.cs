@@ -27,11 +27,11 @@ public class JudgeCharacter : MonoBehaviour {
 	}
 
 	public void TweenMove(Vector3[] vec) {
-		Sequence sec = DOTween.Sequence ().OnComplete (OnFinish);
-		sec.Append (myTrans.DOMove (vec[0], 0.65f));
-		sec.Append (myTrans.DOMove (vec[1], 0.65f));
-		sec.Append (myTrans.DOMove (vec[2], 0.65f));
-		sec.SetEase (Ease.InQuint).Play ();
+		Sequence sequence = DOTween.Sequence ().OnComplete (OnFinish);
+		sequence.Append (myTrans.DOMove (vec[0], 0.65f));
+		sequence.Append (myTrans.DOMove (vec[1], 0.65f));
+		sequence.Append (myTrans.DOMove (vec[2], 0.65f));
+		sequence.SetEase (Ease.InQuint).Play ();
 		childTrans.DOScale (0.2f, 0.5f).SetDelay(1.2f).SetEase (Ease.Linear);
 	}
 

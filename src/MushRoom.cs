@@ -26,12 +26,12 @@ public class MushRoom : MonoBehaviour {
 			SingletonMonoBehaviourFast<GameManager>.Instance.addReserveCount ();
 			this.gameObject.tag = "Untagged";
 			Vector3[] vec = SingletonMonoBehaviourFast<GameManager>.Instance.getMovePosition (mySoil.mushroomNumber);
-			Sequence sec = DOTween.Sequence ().OnComplete (OnFinish);
-			sec.Append (myTrans.DOScale (0.7f, 0.15f));
-			sec.Append (myTrans.DOScale (1f, 0.15f));
-			sec.Append (myTrans.DOMove (vec [0], 0.35f));
-			sec.Append (myTrans.DOMove (vec [1], 0.35f));
-			sec.SetEase (Ease.Linear).Play ();
+			Sequence sequence = DOTween.Sequence ().OnComplete (OnFinish);
+			sequence.Append (myTrans.DOScale (0.7f, 0.15f));
+			sequence.Append (myTrans.DOScale (1f, 0.15f));
+			sequence.Append (myTrans.DOMove (vec [0], 0.35f));
+			sequence.Append (myTrans.DOMove (vec [1], 0.35f));
+			sequence.SetEase (Ease.Linear).Play ();
 
 		}
 	}
