@@ -15,7 +15,7 @@ public class JobTests
             "tap Mushroom1", "wait 5" }).Concat(Repeat(7, "click TutorialNext")).ToArray();
 
     [Fact]
-    public void Job01_FirstRunStartsTheTutorialAndALaterRunRestoresTheSave()
+    public void FirstRunStartsTheTutorialAndALaterRunRestoresTheSave()
     {
         using var first = new Game();
         Assert.StartsWith("初めまして！", first.Text("TutorialLabel"));
@@ -38,7 +38,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job02_TheTutorialRunsToItsReward()
+    public void TheTutorialRunsToItsReward()
     {
         using var game = new Game();
         game.Do(TutorialToJudge);
@@ -58,7 +58,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job03_PlantingPaysForTheChosenItemsOrSaysCoinsAreShort()
+    public void PlantingPaysForTheChosenItemsOrSaysCoinsAreShort()
     {
         using var game = new Game(Save("PrefsCoin", 150));
         game.Do("tap Soil1", "click Item1_2", "click Item2_2", "click Item2_5");
@@ -75,7 +75,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job04_TappingAGrowingPlotShowsTheTimeLeftForFiveSeconds()
+    public void TappingAGrowingPlotShowsTheTimeLeftForFiveSeconds()
     {
         using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(300)));
         game.Do("tap Soil1");
@@ -86,7 +86,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job05_TheCountdownCompletesTheMushroomAndARestartContinuesIt()
+    public void TheCountdownCompletesTheMushroomAndARestartContinuesIt()
     {
         using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(20)));
         Assert.True(game.Active("Placard1"));
@@ -101,7 +101,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job06_AGrowingMushroomIsDeletedOnlyOnYes()
+    public void AGrowingMushroomIsDeletedOnlyOnYes()
     {
         using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(300)));
         game.Do("click DeleteButton1");
@@ -114,7 +114,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job07_ANewKindGoesToJudgingAndAKnownKindFliesIntoItsBox()
+    public void ANewKindGoesToJudgingAndAKnownKindFliesIntoItsBox()
     {
         using var game = new Game(Save("PrefsAnLock", 3, "PrefsMushroomState0", 2, "PrefsMushroomRare0", 1,
             "PrefsMushroomState1", 2, "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1, "PrefsReleaseCharaCount3", 1));
@@ -127,7 +127,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job08_SwipingRightRegistersTheKindAndWrongCostsATenthOfTheCoins()
+    public void SwipingRightRegistersTheKindAndWrongCostsATenthOfTheCoins()
     {
         using var right = new Game(Save("PrefsMushroomState0", 2));
         right.Do("tap Mushroom1", "wait 3", "swipe Judge -100", "wait 4");
@@ -144,7 +144,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job09_SellingTheOkBoxGivesCoinsWithABonusWhenItWasFull()
+    public void SellingTheOkBoxGivesCoinsWithABonusWhenItWasFull()
     {
         using var game = new Game(Save("PrefsCoin", 0, "PrefsOkBoxList", string.Join("|", Enumerable.Repeat(0, 15))));
         game.Do("click BoxButton1", "click SellChara3", "click SellChara3", "click AllSelect");
@@ -164,7 +164,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job10_FeedingTheNgBoxGivesKpAndPoisonsNaviUntilTheDetoxEnds()
+    public void FeedingTheNgBoxGivesKpAndPoisonsNaviUntilTheDetoxEnds()
     {
         using var game = new Game(Save("PrefsPoint", 0, "PrefsNgBoxList", "2|4|7"));
         game.Do("click BoxButton2", "click SellChara0", "click SellChara1", "click SellEat");
@@ -183,7 +183,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job11_ThePoisonTutorialRunsTheFirstTimeTheNgBoxHasMushrooms()
+    public void ThePoisonTutorialRunsTheFirstTimeTheNgBoxHasMushrooms()
     {
         using var game = new Game("PrefsTutorial", 1, "PrefsFeverTutorial", 1, "PrefsNgBoxList", "2");
         game.Do("click Tabs/1", "click Tabs/1");
@@ -199,7 +199,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job12_TheShopSellsAnItemForKpOrSaysKpIsShort()
+    public void TheShopSellsAnItemForKpOrSaysKpIsShort()
     {
         using var game = new Game(Save("PrefsPoint", 250));
         game.Do("click Tabs/1", "click ShopItems/2");
@@ -214,7 +214,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job13_ItemsSpeedUpRankUpAndDetoxOrSayTheyAreMissing()
+    public void ItemsSpeedUpRankUpAndDetoxOrSayTheyAreMissing()
     {
         using var game = new Game(Save("PrefsAnLock", 3, "PrefsConsumeItem0", 1, "PrefsConsumeItem1", 1, "PrefsConsumeItem2", 1,
             "PrefsConsumeItem3", 1, "PrefsConsumeItem4", 1, "PrefsMushroomState0", 1, "PrefsGrowthTime0", In(500),
@@ -238,7 +238,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job14_TheSprinklerShortensGrowingPlotsAndRecoversByTheHourOrAnAd()
+    public void TheSprinklerShortensGrowingPlotsAndRecoversByTheHourOrAnAd()
     {
         using var game = new Game(Save("PrefsMushroomState0", 1, "PrefsGrowthTime0", In(900)));
         game.Do("click Sprinkler");
@@ -258,7 +258,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job15_SavingsUnlockPlotsItemsAndTablesAndTellWhatComesNext()
+    public void SavingsUnlockPlotsItemsAndTablesAndTellWhatComesNext()
     {
         using var game = new Game(Save("PrefsCoin", 100000));
         game.Do("tap Navi", "click NaviSaving", "input SavingInput 200000", "click SavingSubmit");
@@ -281,7 +281,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job16_ThePageMovesLeftAndRightOnceUnlocked()
+    public void ThePageMovesLeftAndRightOnceUnlocked()
     {
         using var game = new Game(Save("PrefsAnLock", 12));
         game.Do("click ArrowL");
@@ -297,7 +297,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job17_SpeedPlantReplantsEveryEmptyPlotWithItsLastItems()
+    public void SpeedPlantReplantsEveryEmptyPlotWithItsLastItems()
     {
         using var game = new Game(Save("PrefsAnLock", 6, "PrefsCoin", 1000, "PrefsGrowthItem1Type_ID0", 1, "PrefsGrowthItem2Type_ID2", 2));
         game.Do("tap Navi", "click NaviSpeedPlant", "wait 1");
@@ -308,7 +308,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job18_TheFeverOpensAtZeroAndPaysForItsSwipes()
+    public void TheFeverOpensAtZeroAndPaysForItsSwipes()
     {
         using var game = new Game(Save("PrefsCoin", 0, "PrefsPoint", 0, "PrefsFeverCount", 1, "PrefsMushroomState0", 2,
             "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1, "PrefsReleaseCharaCount3", 1));
@@ -332,7 +332,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job19_TheFirstFeverStartsWithItsTutorial()
+    public void TheFirstFeverStartsWithItsTutorial()
     {
         using var game = new Game("PrefsTutorial", 1, "PrefsPoisonTutorial", 1, "PrefsFeverCount", 1, "PrefsMushroomState0", 2,
             "PrefsReleaseCharaCount0", 1, "PrefsReleaseCharaCount1", 1, "PrefsReleaseCharaCount3", 1);
@@ -347,7 +347,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job20_TheBookShowsCharactersHarvestsLeftAndTheirTalk()
+    public void TheBookShowsCharactersHarvestsLeftAndTheirTalk()
     {
         using var game = new Game(Save("PrefsReleaseCharaCount0", 120, "PrefsReleaseCharaCount1", 3));
         game.Do("click Tabs/2", "show Face0", "show Face2");
@@ -369,7 +369,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job21_ABookPageIsSharedWithItsImage()
+    public void ABookPageIsSharedWithItsImage()
     {
         using var game = new Game(Save("PrefsReleaseCharaCount0", 120, "PrefsReleaseCharaCount1", 3));
         game.Do("click Tabs/2", "click BookChara0", "click Twitter", "wait 0.5");
@@ -382,7 +382,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job22_TabsSwitchScreensAndMusic()
+    public void TabsSwitchScreensAndMusic()
     {
         using var game = new Game(Save());
         game.Do("click Tabs/1");
@@ -398,7 +398,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job23_SoundOffIsKeptAcrossRuns()
+    public void SoundOffIsKeptAcrossRuns()
     {
         using var game = new Game(Save());
         game.Do("click Tabs/3", "click Sound");
@@ -412,7 +412,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job24_ThePasswordGivesThreeRankUpItemsOnce()
+    public void ThePasswordGivesThreeRankUpItemsOnce()
     {
         using var game = new Game(Save());
         game.Do("click Tabs/3", "click Password", "input AikotobaInput nope", "click AikotobaSubmit");
@@ -426,7 +426,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job25_HelpPagesTermsAndLegalNoticeOpenAndClose()
+    public void HelpPagesTermsAndLegalNoticeOpenAndClose()
     {
         using var game = new Game(Save());
         game.Do("click Tabs/3", "click Help");
@@ -442,7 +442,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job26_TheEnemyComesAfterItsTimeAndTappingItGivesKp()
+    public void TheEnemyComesAfterItsTimeAndTappingItGivesKp()
     {
         using var game = new Game(Save("PrefsPoint", 0));
         game.Do("wait 59");
@@ -455,7 +455,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job27_LeavingSchedulesNotificationsAndReturningCatchesUp()
+    public void LeavingSchedulesNotificationsAndReturningCatchesUp()
     {
         using var game = new Game(Save("PrefsSprinklerCount", 1, "PrefsMushroomState0", 1, "PrefsGrowthTime0", In(5000)));
         game.Do("pause");
@@ -473,7 +473,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job28_ResettingDeletesTheSaveAndRestartsTheScene()
+    public void ResettingDeletesTheSaveAndRestartsTheScene()
     {
         using var game = new Game(Save("PrefsCoin", 5000));
         game.Do("click Tabs/3", "click DataReset");
@@ -483,7 +483,7 @@ public class JobTests
     }
 
     [Fact]
-    public void Job29_AdsAndAnalyticsReachTheirStandIns()
+    public void AdsAndAnalyticsReachTheirStandIns()
     {
         using var first = new Game();
         Assert.Contains("[GoogleAnalytics] EVENT Tutorial/Start", first.Output);
