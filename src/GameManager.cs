@@ -1280,7 +1280,7 @@ public class GameManager : SingletonMonoBehaviourFast<GameManager>
     private void showerRecoveryCount()
     {
         //回復を表示
-        showerRNum.setNumber(showerRTime = showerRTime - 1);
+        showerRNum.setNumber(--showerRTime);
 
         //0以下ならば１回復
         if (showerRTime <= 0)
